@@ -1,7 +1,6 @@
 using System;
 using Skyless.Assets.Code.Skyless.Art.Animations.Agent_Scripts;
 using Skyless.Assets.Code.Skyless.Game;
-using Skyless.Assets.Code.Skyless.Game.Interfaces;
 using UnityEngine;
 
 namespace Skyless.Assets.Code.Skyless.Art.Managers

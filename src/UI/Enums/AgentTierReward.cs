@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using Skyless.Assets.Code.Skyless.Game.Enums;
 
 namespace Skyless.Assets.Code.Skyless.UI.Enums
 {
@@ -38,7 +37,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Enums
             string enumName = e.ToString();
             System.Type type = e.GetType();
             System.Reflection.FieldInfo fi = type.GetField(enumName);
-            DescriptionAttribute attribute = Attribute.GetCustomAttribute(fi, typeof(DescriptionAttribute)) as DescriptionAttribute;
+            DescriptionAttribute attribute = fi == null ? null : Attribute.GetCustomAttribute(fi, typeof(DescriptionAttribute)) as DescriptionAttribute;
             if (attribute != null)
             {
                 // int.Parse throws if a Description is not an integer.

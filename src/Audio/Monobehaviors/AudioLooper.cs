@@ -1,0 +1,38 @@
+using UnityEngine;
+
+namespace Skyless.Assets.Code.Skyless.Audio.Monobehaviors
+{
+    /// <summary>
+    /// Starts or stops a looping sound on its audio source (the one on this object when none is
+    /// set); asking for the state it is already in does nothing.
+    /// </summary>
+    public class AudioLooper : MonoBehaviour
+    {
+        public AudioSource Source;
+
+        private bool _on;
+
+        private void Awake()
+        {
+            if (Source == null)
+                Source = GetComponent<AudioSource>();
+        }
+
+        public void ToggleAudio(bool on)
+        {
+            if (on == _on)
+                return;
+
+            _on = on;
+            if (on)
+            {
+                Source.loop = true;
+                Source.Play();
+            }
+            else
+            {
+                Source.Stop();
+            }
+        }
+    }
+}
