@@ -1,5 +1,6 @@
 // Stand-in for Unity UI's event system (UnityEngine.EventSystems): the handler interfaces and
-// event data. Pointer events come from UnityEngine.Host (Host.Click), not from a real pointer.
+// event data, and the selected object. Pointer events come from UnityEngine.Host (Host.Click,
+// Host.PointerEnter, Host.PointerExit), not from a real pointer.
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour
@@ -9,6 +10,19 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         public static EventSystem current { get; set; }
+
+        public GameObject currentSelectedGameObject { get; private set; }
+
+        /// <summary>Makes the object the selected one, sending deselect and select as the engine does.</summary>
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            if (selected == currentSelectedGameObject) return;
+            var data = new BaseEventData(this);
+            var previous = currentSelectedGameObject;
+            currentSelectedGameObject = selected;
+            if (previous != null) Host.Send<IDeselectHandler>(previous, h => h.OnDeselect(data), false);
+            if (selected != null) Host.Send<ISelectHandler>(selected, h => h.OnSelect(data), false);
+        }
 
         private void OnEnable() => current = this;
 
@@ -42,5 +56,25 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler
     {
         void OnPointerClick(PointerEventData eventData);
+    }
+
+    public interface IPointerEnterHandler : IEventSystemHandler
+    {
+        void OnPointerEnter(PointerEventData eventData);
+    }
+
+    public interface IPointerExitHandler : IEventSystemHandler
+    {
+        void OnPointerExit(PointerEventData eventData);
+    }
+
+    public interface ISelectHandler : IEventSystemHandler
+    {
+        void OnSelect(BaseEventData eventData);
+    }
+
+    public interface IDeselectHandler : IEventSystemHandler
+    {
+        void OnDeselect(BaseEventData eventData);
     }
 }

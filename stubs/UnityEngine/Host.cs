@@ -133,16 +133,31 @@ namespace UnityEngine
 
         /// <summary>A left click on an object, as the event system sends it: to the first object up
         /// from it that handles clicks.</summary>
-        public static void Click(GameObject target)
+        public static void Click(GameObject target) =>
+            Send<IPointerClickHandler>(target, h => h.OnPointerClick(PointerData(target)), true);
+
+        /// <summary>The pointer moving onto an object.</summary>
+        public static void PointerEnter(GameObject target) =>
+            Send<IPointerEnterHandler>(target, h => h.OnPointerEnter(PointerData(target)), true);
+
+        /// <summary>The pointer moving off an object.</summary>
+        public static void PointerExit(GameObject target) =>
+            Send<IPointerExitHandler>(target, h => h.OnPointerExit(PointerData(target)), true);
+
+        private static PointerEventData PointerData(GameObject target) =>
+            new PointerEventData(EventSystem.current) { pointerPress = target, position = Input.mousePosition };
+
+        /// <summary>Sends an event to the handlers on an active object, or (bubbling) on the first
+        /// object up from it that has any.</summary>
+        internal static void Send<THandler>(GameObject target, Action<THandler> send, bool bubble)
         {
             if (!target || !target.activeInHierarchy) return;
-            for (var t = target.transform; t != null; t = t.parent)
+            for (var t = target.transform; t != null; t = bubble ? t.parent : null)
             {
-                var handlers = t.gameObject.GetComponents<IPointerClickHandler>()
+                var handlers = t.gameObject.GetComponents<THandler>()
                     .Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToList();
                 if (handlers.Count == 0) continue;
-                var data = new PointerEventData(EventSystem.current) { pointerPress = t.gameObject, position = Input.mousePosition };
-                foreach (var handler in handlers) Call(() => handler.OnPointerClick(data));
+                foreach (var handler in handlers) Call(() => send(handler));
                 return;
             }
         }
