@@ -1,5 +1,5 @@
 // Stand-in for Odin Inspector's attributes (Sirenix.OdinInspector), which only mark how the
-// editor's inspector shows a field.
+// editor's inspector shows a field; and ValueDropdownList, the choices a dropdown offers.
 using System;
 using System.Collections.Generic;
 
@@ -97,5 +97,25 @@ namespace Sirenix.OdinInspector
         public ValueDropdownAttribute(string valuesGetter)
         {
         }
+    }
+}
+
+namespace Sirenix.OdinInspector
+{
+    public class ValueDropdownItem<T>
+    {
+        public ValueDropdownItem(string text, T value)
+        {
+            Text = text;
+            Value = value;
+        }
+
+        public string Text { get; }
+        public T Value { get; }
+    }
+
+    public class ValueDropdownList<T> : List<ValueDropdownItem<T>>
+    {
+        public void Add(string text, T value) => Add(new ValueDropdownItem<T>(text, value));
     }
 }

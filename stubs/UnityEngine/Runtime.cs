@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's runtime services: Time, Input and KeyCode, Screen,
-// Application, Debug and Random. Their state is driven by UnityEngine.Host.
+// Stand-in for the Unity engine's runtime services: Time, Input and KeyCode, Application,
+// Debug and Random (Screen is in Screen.cs). Their state is driven by UnityEngine.Host.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -103,13 +103,6 @@ namespace UnityEngine
             s_NextUp.Clear();
             mousePosition = Vector3.zero;
         }
-    }
-
-    public static class Screen
-    {
-        public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1080;
-        public static bool fullScreen { get; set; } = true;
     }
 
     public static class Application

@@ -7,7 +7,6 @@ using Priderel.Core.QAssoc.BaseClasses;
 using Priderel.Core.QAssoc.Interfaces;
 using Priderel.Core.QAssocExtensions;
 using System.Linq;
-using Skyless.Assets.Scripts.Skyless.Game.Data;
 using UnityEngine;
 
 namespace Skyless.Assets.Code.Skyless.Game.Data

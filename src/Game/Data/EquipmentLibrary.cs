@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Priderel.Core;
 using Priderel.Core.DataInterfaces;
-using Skyless.Assets.Scripts.Skyless.Game.Data;
 using UnityEngine;
 using Zenject;
 

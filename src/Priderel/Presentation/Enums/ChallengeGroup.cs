@@ -1,0 +1,10 @@
+namespace Priderel.Presentation.Enums
+{
+    public enum ChallengeGroup
+    {
+        None,
+        easy,
+        medium,
+        hard
+    }
+}
