@@ -105,12 +105,19 @@ namespace UnityEngine
         }
     }
 
+    public enum RuntimePlatform
+    {
+        LinuxPlayer,
+        LinuxEditor
+    }
+
     public static class Application
     {
         internal static string s_PersistentDataPath;
 
         public static bool isEditor { get; internal set; }
         public static bool isPlaying => true;
+        public static RuntimePlatform platform => isEditor ? RuntimePlatform.LinuxEditor : RuntimePlatform.LinuxPlayer;
 
         /// <summary>The data folder; the host may set it, by default it is under the user's data folder.</summary>
         public static string persistentDataPath

@@ -1,8 +1,6 @@
 using System.Linq;
 using Priderel.Core.DataInterfaces;
 using Priderel.Core.QAssoc.BaseClasses;
-using Priderel.Core.QAssoc.QAssocRequirement;
-using Priderel.Core.QAssoc.QAssocRequirement.StandardRequirements;
 using Priderel.Core.QAssocExtensions;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;

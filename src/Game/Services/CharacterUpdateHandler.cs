@@ -18,10 +18,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public const float FCDivideValue = 10.0f;
         private readonly ICharacterObservable _characterObservable;
         private ICharacterService _characterService;
-        private readonly Priderel.Core.Provider.IWellKnownQualityProvider _wellKnownQualityProvider;
+        private readonly global::Priderel.Core.Provider.IWellKnownQualityProvider _wellKnownQualityProvider;
         private readonly ITime _time;
         private readonly IGameState _gameState;
-        private readonly Skyless.Assets.Code.Skyless.Game.Config.IConfiguration _config;
+        private readonly global::Skyless.Assets.Code.Skyless.Game.Config.IConfiguration _config;
         private IEquipmentService _equipmentService;
         private List<IDisposable> _disposables;
         int _terrorState;
@@ -31,7 +31,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         private float _haloSuppliesModifier = 1f;
         float ICharacterUpdateHandler.HaloSuppliesMultiplier => _haloSuppliesModifier;
 
-        public CharacterUpdateHandler(ICharacterObservable characterObservable, Priderel.Core.Provider.IWellKnownQualityProvider wellKnownQualityProvider, ITime time, IGameState gameState, Skyless.Assets.Code.Skyless.Game.Config.IConfiguration config)
+        public CharacterUpdateHandler(ICharacterObservable characterObservable, global::Priderel.Core.Provider.IWellKnownQualityProvider wellKnownQualityProvider, ITime time, IGameState gameState, global::Skyless.Assets.Code.Skyless.Game.Config.IConfiguration config)
         {
             _characterObservable = characterObservable;
             _wellKnownQualityProvider = wellKnownQualityProvider;

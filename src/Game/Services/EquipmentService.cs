@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Priderel.Core;
-using Priderel.Core.GameState;
 using Priderel.Core.Provider;
 using Priderel.Core.Result;
 using Priderel.Interfaces.Enums;

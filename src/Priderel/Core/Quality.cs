@@ -18,6 +18,9 @@ namespace Priderel.Core
         /// <summary>The text shown for a level, keyed by the level it describes.</summary>
         public Dictionary<int, string> LevelDescriptions { get; set; } = new Dictionary<int, string>();
 
+        /// <summary>What fitting this quality (as equipment) adds to other qualities: id to amount.</summary>
+        public Dictionary<int, int> Enhancements { get; set; } = new Dictionary<int, int>();
+
         /// <summary>
         /// Null when the level has no description.
         /// </summary>

@@ -44,7 +44,8 @@ namespace Skyless.Assets.Code.Priderel.Data
                 Name = r.Name,
                 Category = r.Category,
                 Image = r.Image,
-                LevelDescriptions = r.LevelDescriptions ?? new Dictionary<int, string>()
+                LevelDescriptions = r.LevelDescriptions ?? new Dictionary<int, string>(),
+                Enhancements = r.Enhancements ?? new Dictionary<int, int>()
             });
             foreach (var record in records.Where(r => r.ParentId.HasValue))
                 qualities[record.Id].ParentQuality = qualities[record.ParentId.Value];
@@ -59,6 +60,7 @@ namespace Skyless.Assets.Code.Priderel.Data
             public int? ParentId { get; set; }
             public string Image { get; set; }
             public Dictionary<int, string> LevelDescriptions { get; set; }
+            public Dictionary<int, int> Enhancements { get; set; }
         }
     }
 }

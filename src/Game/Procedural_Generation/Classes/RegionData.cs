@@ -10,6 +10,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
     [Serializable]
     public class RegionData
     {
+        public string Id;
+        public string Name;
         public Vector2 Position;
         public float Radius;
         public WorldRegion WorldRegion;

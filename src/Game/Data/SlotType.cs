@@ -1,0 +1,8 @@
+namespace Skyless.Assets.Code.Skyless.Game.Data
+{
+    public enum SlotType
+    {
+        Primary,
+        Secondary
+    }
+}

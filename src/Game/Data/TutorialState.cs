@@ -1,0 +1,7 @@
+namespace Skyless.Assets.Code.Skyless.Game.Data
+{
+    public class TutorialState
+    {
+        public bool TutorialsDisabled;
+    }
+}

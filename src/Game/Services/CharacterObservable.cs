@@ -1,0 +1,44 @@
+using Priderel.Core;
+using Skyless.Assets.Code.Skyless.Game.Data;
+using UniRx;
+
+namespace Skyless.Assets.Code.Skyless.Game.Services
+{
+    public class CharacterObservable : ICharacterObservable
+    {
+        private readonly Subject<CharacterQPossession> _qualityLevel = new Subject<CharacterQPossession>();
+        private readonly Subject<Slot> _equipment = new Subject<Slot>();
+        private readonly Subject<Quality> _equipThing = new Subject<Quality>();
+        private readonly Subject<int> _heat = new Subject<int>();
+        private readonly Subject<float> _fuel = new Subject<float>();
+        private readonly Subject<float> _supplies = new Subject<float>();
+        private readonly Subject<CharacterStatus> _status = new Subject<CharacterStatus>();
+        private readonly Subject<bool> _docking = new Subject<bool>();
+        private readonly Subject<bool> _tutorialsEnabled = new Subject<bool>();
+
+        public IObservable<CharacterQPossession> WhenQualityLevelChange => _qualityLevel;
+        public IObservable<Slot> WhenEquipmentChange => _equipment;
+        public IObservable<Quality> WhenEquipThing => _equipThing;
+        public IObservable<int> WhenHeatChange => _heat;
+        public IObservable<float> WhenFuelChange => _fuel;
+        public IObservable<float> WhenSuppliesChange => _supplies;
+        public IObservable<CharacterStatus> WhenStatusChange => _status;
+        public IObservable<bool> WhenDockingChange => _docking;
+        public IObservable<bool> WhenTutorialsEnabledChange => _tutorialsEnabled;
+
+        public void QualityLevelChange(CharacterQPossession possession) => _qualityLevel.OnNext(possession);
+        public void EquipmentChange(Slot slot) => _equipment.OnNext(slot);
+        public void EquipThing(Quality quality) => _equipThing.OnNext(quality);
+        public void HeatChange(int heat) => _heat.OnNext(heat);
+        public void FuelChange(float percentageThroughFuel) => _fuel.OnNext(percentageThroughFuel);
+        public void SuppliesChange(float percentageThroughSupply) => _supplies.OnNext(percentageThroughSupply);
+        public void StatusChange(CharacterStatus status) => _status.OnNext(status);
+        public void DockingChange(bool docked) => _docking.OnNext(docked);
+        public void TutorialsEnabledChange(bool enabled) => _tutorialsEnabled.OnNext(enabled);
+
+        public System.IDisposable ObserveQualityChange(Quality quality, System.Action<CharacterQPossession> onChange)
+        {
+            return _qualityLevel.Where(p => p.Quality.Equals(quality)).Subscribe(onChange);
+        }
+    }
+}

@@ -1,0 +1,36 @@
+using Priderel.Core;
+using Skyless.Assets.Code.Skyless.Game.Data;
+using UniRx;
+
+namespace Skyless.Assets.Code.Skyless.Game.Services
+{
+    /// <summary>
+    /// Tells the rest of the game when the captain changes: the change methods send, the When
+    /// streams receive.
+    /// </summary>
+    public interface ICharacterObservable
+    {
+        IObservable<CharacterQPossession> WhenQualityLevelChange { get; }
+        IObservable<Slot> WhenEquipmentChange { get; }
+        IObservable<Quality> WhenEquipThing { get; }
+        IObservable<int> WhenHeatChange { get; }
+        IObservable<float> WhenFuelChange { get; }
+        IObservable<float> WhenSuppliesChange { get; }
+        IObservable<CharacterStatus> WhenStatusChange { get; }
+        IObservable<bool> WhenDockingChange { get; }
+        IObservable<bool> WhenTutorialsEnabledChange { get; }
+
+        void QualityLevelChange(CharacterQPossession possession);
+        void EquipmentChange(Slot slot);
+        void EquipThing(Quality quality);
+        void HeatChange(int heat);
+        void FuelChange(float percentageThroughFuel);
+        void SuppliesChange(float percentageThroughSupply);
+        void StatusChange(CharacterStatus status);
+        void DockingChange(bool docked);
+        void TutorialsEnabledChange(bool enabled);
+
+        /// <summary>Calls the action each time that quality's level changes.</summary>
+        System.IDisposable ObserveQualityChange(Quality quality, System.Action<CharacterQPossession> onChange);
+    }
+}

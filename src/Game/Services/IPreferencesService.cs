@@ -1,0 +1,15 @@
+namespace Skyless.Assets.Code.Skyless.Game.Services
+{
+    /// <summary>
+    /// The player's settings, kept between runs.
+    /// </summary>
+    public interface IPreferencesService
+    {
+        float MusicVol { get; set; }
+        int MusicLoop { get; set; }
+        float SFXVol { get; set; }
+        bool ParallaxEnabled { get; set; }
+        void SetupPreferences();
+        void VerifyGameVersion(string currentVersion, Handlers.IRuntimeInputHandler inputHandler);
+    }
+}

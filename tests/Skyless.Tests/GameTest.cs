@@ -1,0 +1,22 @@
+using Skyless.Assets.Code.Priderel.Data;
+using Skyless.Assets.Code.Skyless.Game.Container;
+using Zenject;
+
+namespace Skyless.Tests
+{
+    /// <summary>
+    /// Starts each test with the game's services bound by its installer and its data loaded.
+    /// </summary>
+    public abstract class GameTest : EngineTest
+    {
+        protected readonly DiContainer Container = new DiContainer();
+
+        protected GameTest()
+        {
+            Container.Instantiate<GameInstaller>().InstallBindings();
+            Container.Resolve<IRepositoryManager>().Initialise(() => { });
+        }
+
+        protected T Get<T>() => Container.Resolve<T>();
+    }
+}
