@@ -6,6 +6,9 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
+        [SerializeField] private Color m_Color = Color.white;
+
+        public Color color { get => m_Color; set => m_Color = value; }
     }
 
     public class Image : Graphic

@@ -6,7 +6,16 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
+        private static readonly Dictionary<int, string> s_Names = new Dictionary<int, string>();
         private readonly Dictionary<string, object> m_Parameters = new Dictionary<string, object>();
+
+        /// <summary>The id of a parameter or state name.</summary>
+        public static int StringToHash(string name)
+        {
+            var hash = name.GetHashCode();
+            s_Names[hash] = name;
+            return hash;
+        }
 
         private AnimatorStateInfo m_State;
 
@@ -15,6 +24,10 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => m_Parameters[name] = value;
         public void SetTrigger(string name) => m_Parameters[name] = true;
         public void ResetTrigger(string name) => m_Parameters[name] = false;
+        public void SetFloat(int id, float value) => SetFloat(s_Names[id], value);
+        public void SetBool(int id, bool value) => SetBool(s_Names[id], value);
+        public void SetTrigger(int id) => SetTrigger(s_Names[id]);
+        public void ResetTrigger(int id) => ResetTrigger(s_Names[id]);
 
         public float GetFloat(string name) => m_Parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public int GetInteger(string name) => m_Parameters.TryGetValue(name, out var v) && v is int i ? i : 0;

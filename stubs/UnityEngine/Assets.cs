@@ -34,8 +34,18 @@ namespace UnityEngine
             this.height = height;
         }
 
-        public int width { get; }
-        public int height { get; }
+        public int width { get; private set; }
+        public int height { get; private set; }
+
+        /// <summary>Takes the size of the PNG image given; false (and unchanged) when it is not one.</summary>
+        public bool LoadImage(byte[] data)
+        {
+            byte[] signature = { 137, 80, 78, 71, 13, 10, 26, 10 };
+            if (data == null || data.Length < 24 || !data.AsSpan(0, 8).SequenceEqual(signature)) return false;
+            width = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(16, 4));
+            height = System.Buffers.Binary.BinaryPrimitives.ReadInt32BigEndian(data.AsSpan(20, 4));
+            return true;
+        }
     }
 
     public struct Rect

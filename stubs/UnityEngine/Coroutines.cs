@@ -51,6 +51,8 @@ namespace UnityEngine
                     return !custom.keepWaiting;
                 case Coroutine other:
                     return other.m_Done;
+                case AsyncOperation operation:
+                    return operation.isDone;
                 default:
                     return true;
             }

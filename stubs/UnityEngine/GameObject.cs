@@ -12,6 +12,7 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
         internal bool m_DontDestroyOnLoad;
+        internal string m_Scene = UnityEngine.SceneManagement.SceneManager.s_Active;
 
         public GameObject() : this("New Game Object")
         {

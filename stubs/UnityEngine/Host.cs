@@ -31,6 +31,12 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by the game's messages and coroutines (logged, as the engine does).</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
+        /// <summary>Whether the game asked to quit (Application.Quit).</summary>
+        public static bool QuitRequested;
+
+        /// <summary>Loads a scene by name in place of the loaded ones.</summary>
+        public static void LoadScene(string sceneName) => UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName);
+
         /// <summary>Addresses that Application.OpenURL was asked to open.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
 
@@ -78,6 +84,8 @@ namespace UnityEngine
             Input.Reset();
             Application.Reset();
             Physics2D.Reset();
+            UnityEngine.SceneManagement.SceneManager.Reset();
+            QuitRequested = false;
             Resources.Reset();
             PlayerPrefs.Unload();
             OnReset?.Invoke();

@@ -117,6 +117,16 @@ namespace UnityEngine
 
         public static bool isEditor { get; internal set; }
         public static bool isPlaying => true;
+
+        /// <summary>The game's version, from its project settings.</summary>
+        public static string version => "1.3.1";
+
+        /// <summary>There is no player to close: the request is recorded (Host.QuitRequested).</summary>
+        public static void Quit()
+        {
+            Host.QuitRequested = true;
+            Debug.Log("Application.Quit");
+        }
         public static RuntimePlatform platform => isEditor ? RuntimePlatform.LinuxEditor : RuntimePlatform.LinuxPlayer;
 
         /// <summary>The data folder; the host may set it, by default it is under the user's data folder.</summary>

@@ -120,6 +120,13 @@ namespace UnityEngine
             Host.ActivationChanged(before);
         }
 
+        public void SetAsFirstSibling()
+        {
+            if (m_Parent == null) return;
+            m_Parent.m_Children.Remove(this);
+            m_Parent.m_Children.Insert(0, this);
+        }
+
         public void SetAsLastSibling()
         {
             if (m_Parent == null) return;

@@ -46,6 +46,14 @@ namespace Zenject
 
         private object Provide<TContract>(ConcreteBinder<TContract> b)
         {
+            if (b.m_Find != null)
+            {
+                // Made or found once, on first use, and kept.
+                b.m_Instance = b.m_Find(this);
+                b.m_HasInstance = true;
+                b.m_Find = null;
+                return b.m_Instance;
+            }
             if (b.m_HasInstance)
             {
                 // An instance given to the container gets its own injections once, on first use.
@@ -172,6 +180,7 @@ namespace Zenject
         internal object m_Instance;
         internal bool m_HasInstance;
         internal bool m_Single;
+        internal Func<DiContainer, object> m_Find;
 
         public ConcreteBinder<TContract> To<TConcrete>() where TConcrete : TContract
         {
@@ -183,6 +192,27 @@ namespace Zenject
         {
             m_Instance = instance;
             m_HasInstance = true;
+            return this;
+        }
+
+        /// <summary>The first such component in the scene, found when first resolved.</summary>
+        public ConcreteBinder<TContract> FromComponentInHierarchy()
+        {
+            m_Find = container =>
+            {
+                var found = Object.FindObjectsOfType<Component>().OfType<TContract>().FirstOrDefault();
+                if (found == null) throw new ZenjectException($"No {typeof(TContract).Name} in the scene.");
+                container.Inject(found);
+                return found;
+            };
+            return this;
+        }
+
+        /// <summary>A copy of the prefab at the resource path, made (and injected) when first resolved.</summary>
+        public ConcreteBinder<TContract> FromComponentInNewPrefabResource(string resourcePath)
+        {
+            m_Find = container => container.InstantiatePrefabForComponent<TContract>(
+                Resources.Load<GameObject>(resourcePath) ?? throw new ZenjectException($"No prefab at '{resourcePath}'."), null);
             return this;
         }
 

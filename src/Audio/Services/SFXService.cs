@@ -1,3 +1,5 @@
+using DG.Tweening;
+using Skyless.Assets.Code.Skyless.Audio.Interfaces;
 using UnityEngine;
 using UnityEngine.Audio;
 
@@ -7,15 +9,40 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services
     /// The game's sound effects service; Instance is the one in the scene, and Mixer the mixer
     /// that every sound is routed through.
     /// </summary>
-    public class SFXService : MonoBehaviour
+    public class SFXService : MonoBehaviour, ISFXService
     {
         public static SFXService Instance { get; private set; }
 
         public AudioMixer Mixer;
+        public AudioSource EffectsSource;
+        public AudioSource SelectSource;
+        public AudioSource AtmosphereSource;
+        public SFXList List;
+
+        public SFXList SFXList => List;
 
         private void Awake()
         {
             Instance = this;
+        }
+
+        public void Play(AudioClip clip)
+        {
+            EffectsSource.clip = clip;
+            EffectsSource.Play();
+        }
+
+        public void PlaySelectSfx(AudioClip clip, bool interrupt)
+        {
+            if (SelectSource.isPlaying && !interrupt)
+                return;
+            SelectSource.clip = clip;
+            SelectSource.Play();
+        }
+
+        public void StopAtmosphere(float fadeTime)
+        {
+            AudioFade.Out(AtmosphereSource, fadeTime);
         }
     }
 }

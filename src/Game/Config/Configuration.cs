@@ -14,6 +14,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Config
         public float HeatDissipation { get; set; }
         public float HeatHullDamage { get; set; }
         public int MaxHeat { get; set; }
+        public int NearOverheat { get; set; }
         public float OverheatingDuration { get; set; }
         public float OverheatingExitPeriod { get; set; }
         public float OverheatingHeatReduction { get; set; }

@@ -19,6 +19,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Config
         float HeatHullDamage { get; }
         int MaxHeat { get; }
 
+        /// <summary>The heat above which the gauge warns that an overheat is near.</summary>
+        int NearOverheat { get; }
+
         /// <summary>Seconds an overheat lasts, then seconds of recovery and the heat it removes.</summary>
         float OverheatingDuration { get; }
         float OverheatingExitPeriod { get; }

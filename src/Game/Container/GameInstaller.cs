@@ -3,10 +3,22 @@ using Priderel.Core.Provider;
 using Skyless.Assets.Code.Priderel.Data;
 using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Data;
+using Skyless.Assets.Code.Skyless.Audio.Interfaces;
+using Skyless.Assets.Code.Skyless.Game.Handlers;
+using Skyless.Assets.Code.Skyless.Game.PlayerInput;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Services;
+using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Controllers;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
+using Skyless.Assets.Code.Skyless.UI.Popups;
+using Skyless.Assets.Code.Skyless.UI.Presenters;
+using Skyless.Assets.Code.Skyless.UI.Presenters.Generic;
+using Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Qualities;
+using Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Tutorial;
+using Skyless.Assets.Code.Skyless.UI.Presenters.HUD;
+using Skyless.Assets.Code.Skyless.UI.Presenters.TitleScreen;
+using Skyless.Assets.Code.Skyless.UI.Tooltips;
 using Skyless.Assets.Code.Skyless.Utilities;
 using UnityEngine;
 using Zenject;
@@ -14,7 +26,8 @@ using Zenject;
 namespace Skyless.Assets.Code.Skyless.Game.Container
 {
     /// <summary>
-    /// Binds every service to its implementation, one instance each.
+    /// Binds every service to its implementation, one instance each, and a factory for each
+    /// presenter. The interface's root (UIDirector) is the one in the scene.
     /// </summary>
     public class GameInstaller : Installer
     {
@@ -41,6 +54,44 @@ namespace Skyless.Assets.Code.Skyless.Game.Container
             Container.Bind<ITime>().To<GameTime>().AsSingle();
             Container.Bind<IUnityTime>().To<UnityTime>().AsSingle();
             Container.Bind<IChartController>().To<ChartController>().AsSingle();
+
+            Container.Bind<IUIDirector>().FromComponentInHierarchy();
+            Container.Bind<ISFXService>().FromComponentInNewPrefabResource("Prefabs/Audio/SFXService");
+            Container.Bind<IMusicService>().FromComponentInNewPrefabResource("Prefabs/Audio/MusicService");
+            Container.Bind<IPlayerInput>().To<PlayerInput.PlayerInput>().AsSingle();
+            Container.Bind<IRuntimeInputHandler>().To<RuntimeInputHandler>().AsSingle();
+            Container.Bind<ITooltip>().To<Tooltip>().AsSingle();
+            Container.Bind<IHUDController>().To<HUDController>().AsSingle();
+            Container.Bind<IPauseMenuController>().To<PauseMenuController>().AsSingle();
+            Container.Bind<IOptionsMenuController>().To<OptionsMenuController>().AsSingle();
+            Container.Bind<IUserReportController>().To<UserReportController>().AsSingle();
+            Container.Bind<ITutorialPopupController>().To<TutorialPopupController>().AsSingle();
+            Container.Bind<ITutorialService>().To<TutorialService>().AsSingle();
+            Container.Bind<IAchievementService>().To<AchievementService>().AsSingle();
+            Container.Bind<InteractionPromptFactory>().AsSingle();
+            Container.Bind<IInteractionPrompt>().To<InteractionPrompt>().AsSingle();
+
+            BindPresenterFactory<IHeatPresenter>();
+            BindPresenterFactory<HUDEffectGridPresenter>();
+            BindPresenterFactory<INotifierPresenter>();
+            BindPresenterFactory<IIndexPresenter>();
+            BindPresenterFactory<IIndexItemPresenter>();
+            BindPresenterFactory<ITitleMenuPresenter>();
+            BindPresenterFactory<ITitlescreenButtonPresenter>();
+            BindPresenterFactory<ITutorialViewAllPresenter>();
+            BindPresenterFactory<IUserReportPresenter>();
+            BindPresenterFactory<IGenericMenu>();
+            BindPresenterFactory<IMenuButtonPresenter>();
+            BindPresenterFactory<IGamepadNavInfoPresenter>();
+            BindPresenterFactory<ITutorialPopupPresenter>();
+            BindPresenterFactory<ITutorialTipPresenter>();
+            BindPresenterFactory<ITutorialToggleField>();
+            BindPresenterFactory<IStatusWithWords>();
+        }
+
+        private void BindPresenterFactory<T>()
+        {
+            Container.Bind<IPresenterFactory<T>>().To<PresenterFactory<T>>().AsSingle();
         }
     }
 }

@@ -35,6 +35,9 @@ namespace Skyless.Game.Data
         public bool PlayerAwaitingPlacement;
         public bool HasViewedChartWarning;
 
+        /// <summary>The story event the captain is in, if any.</summary>
+        public Event AtEvent;
+
         public int Heat;
         public OverheatState OverheatState;
         public float PercentageThroughFuel;

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Priderel.Core;
+using Skyless.Assets.Code.Skyless.Game.Player;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using UniRx;
 
@@ -15,6 +17,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         private readonly Subject<CharacterStatus> _status = new Subject<CharacterStatus>();
         private readonly Subject<bool> _docking = new Subject<bool>();
         private readonly Subject<bool> _tutorialsEnabled = new Subject<bool>();
+        private readonly Subject<List<HeatQualitativeConsequence.ManifestEffect>> _manifestEffects = new Subject<List<HeatQualitativeConsequence.ManifestEffect>>();
 
         public IObservable<CharacterQPossession> WhenQualityLevelChange => _qualityLevel;
         public IObservable<Slot> WhenEquipmentChange => _equipment;
@@ -25,6 +28,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public IObservable<CharacterStatus> WhenStatusChange => _status;
         public IObservable<bool> WhenDockingChange => _docking;
         public IObservable<bool> WhenTutorialsEnabledChange => _tutorialsEnabled;
+        public IObservable<List<HeatQualitativeConsequence.ManifestEffect>> WhenManifestEffectChange => _manifestEffects;
 
         public void QualityLevelChange(CharacterQPossession possession) => _qualityLevel.OnNext(possession);
         public void EquipmentChange(Slot slot) => _equipment.OnNext(slot);
@@ -35,6 +39,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public void StatusChange(CharacterStatus status) => _status.OnNext(status);
         public void DockingChange(bool docked) => _docking.OnNext(docked);
         public void TutorialsEnabledChange(bool enabled) => _tutorialsEnabled.OnNext(enabled);
+        public void ManifestEffectChange(List<HeatQualitativeConsequence.ManifestEffect> effects) => _manifestEffects.OnNext(effects);
 
         public System.IDisposable ObserveQualityChange(Quality quality, System.Action<CharacterQPossession> onChange)
         {

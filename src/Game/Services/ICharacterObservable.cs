@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using Priderel.Core;
+using Skyless.Assets.Code.Skyless.Game.Player;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using UniRx;
 
@@ -19,6 +21,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         IObservable<CharacterStatus> WhenStatusChange { get; }
         IObservable<bool> WhenDockingChange { get; }
         IObservable<bool> WhenTutorialsEnabledChange { get; }
+        IObservable<List<HeatQualitativeConsequence.ManifestEffect>> WhenManifestEffectChange { get; }
 
         void QualityLevelChange(CharacterQPossession possession);
         void EquipmentChange(Slot slot);
@@ -29,6 +32,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         void StatusChange(CharacterStatus status);
         void DockingChange(bool docked);
         void TutorialsEnabledChange(bool enabled);
+        void ManifestEffectChange(List<HeatQualitativeConsequence.ManifestEffect> effects);
 
         /// <summary>Calls the action each time that quality's level changes.</summary>
         System.IDisposable ObserveQualityChange(Quality quality, System.Action<CharacterQPossession> onChange);

@@ -6,7 +6,6 @@ using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Popups;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using Zenject;
 
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD

@@ -6,12 +6,9 @@ using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Popups;
 using Skyless.Assets.Code.Skyless.UI.Popups.Popup;
 using UniRx;
-using UniRx.Async;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
-using UnityEngine.UI.Extensions.EasingCore;
 
 namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
 {

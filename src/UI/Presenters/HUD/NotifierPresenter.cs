@@ -2,7 +2,6 @@ using System;
 using DG.Tweening;
 using Skyless.Assets.Code.Skyless.Game.Container;
 using Skyless.Assets.Code.Skyless.Game.Handlers;
-using Skyless.Assets.Code.Skyless.Input;
 using Skyless.Assets.Code.Skyless.UI.BaseClasses;
 using Skyless.Assets.Code.Skyless.UI.Popups;
 using Skyless.Assets.Code.Skyless.UI.Popups.Popup;

@@ -1,0 +1,8 @@
+namespace Skyless.Assets.Code.Skyless.Audio.Interfaces
+{
+    public interface IMusicService
+    {
+        /// <summary>Fades the music out over the seconds given.</summary>
+        void StopMusic(float fadeTime);
+    }
+}

@@ -1,0 +1,19 @@
+using Skyless.Assets.Code.Skyless.Audio.Services;
+using UnityEngine;
+
+namespace Skyless.Assets.Code.Skyless.Audio.Interfaces
+{
+    public interface ISFXService
+    {
+        /// <summary>The game's named sound effects.</summary>
+        SFXList SFXList { get; }
+
+        void Play(AudioClip clip);
+
+        /// <summary>An interface selection sound; unless interrupting, one already playing is left to finish instead.</summary>
+        void PlaySelectSfx(AudioClip clip, bool interrupt);
+
+        /// <summary>Fades the atmosphere out over the seconds given.</summary>
+        void StopAtmosphere(float fadeTime);
+    }
+}

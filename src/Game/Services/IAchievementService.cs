@@ -1,0 +1,11 @@
+namespace Skyless.Assets.Code.Skyless.Game.Services
+{
+    /// <summary>
+    /// The platform's achievements.
+    /// </summary>
+    public interface IAchievementService
+    {
+        /// <summary>Whether the player is signed in to the GOG platform.</summary>
+        bool GogIsSignedIn();
+    }
+}

@@ -1,0 +1,49 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using Priderel.Core.QAssocExtensions;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+using Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Tutorial;
+using UnityEngine;
+
+namespace Skyless.Assets.Code.Skyless.Game.Services
+{
+    /// <summary>
+    /// The advice in the text asset Data/Tutorials, each piece shown once per captain.
+    /// </summary>
+    public class TutorialService : ITutorialService
+    {
+        private readonly ICharacterService _characterService;
+        private readonly IGameState _gameState;
+        private readonly ITutorialPopupController _popupController;
+        private List<Tutorial> _tutorials = new List<Tutorial>();
+
+        public TutorialService(ICharacterService characterService, IGameState gameState, ITutorialPopupController popupController)
+        {
+            _characterService = characterService;
+            _gameState = gameState;
+            _popupController = popupController;
+        }
+
+        public void Init()
+        {
+            _tutorials = JsonSerializer.Deserialize<List<Tutorial>>(Resources.Load<TextAsset>("Data/Tutorials").text,
+                new JsonSerializerOptions { IncludeFields = true });
+        }
+
+        public void CheckIfTutorialShouldFire()
+        {
+            var captain = _characterService.CurrentCharacter;
+            if (captain == null || captain.TutorialState.TutorialsDisabled || _gameState.GamePaused.Value)
+                return;
+
+            foreach (var tutorial in _tutorials.Where(t => !captain.TutorialState.Shown.Contains(t.Header)).ToList())
+            {
+                if (!tutorial.Requirements.Select(r => r.AsQRequirement()).OpenFor(captain))
+                    continue;
+                captain.TutorialState.Shown.Add(tutorial.Header);
+                _popupController.DisplayTutorial(tutorial);
+            }
+        }
+    }
+}

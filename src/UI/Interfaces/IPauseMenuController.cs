@@ -1,0 +1,9 @@
+namespace Skyless.Assets.Code.Skyless.UI.Interfaces
+{
+    public interface IPauseMenuController
+    {
+        void PauseCalled();
+        void HideBeforeFeedback();
+        void ShowAfterFeedback();
+    }
+}

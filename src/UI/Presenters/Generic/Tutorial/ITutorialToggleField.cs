@@ -1,0 +1,6 @@
+namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Tutorial
+{
+    public interface ITutorialToggleField
+    {
+    }
+}

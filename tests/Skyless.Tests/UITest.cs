@@ -1,0 +1,18 @@
+using Skyless.Assets.Code.Skyless.Game.Services;
+using UnityEngine;
+
+namespace Skyless.Tests
+{
+    /// <summary>
+    /// A game with a captain and the interface's root in the scene, as the Init Game scene holds it.
+    /// </summary>
+    public abstract class UITest : GameTest
+    {
+        protected readonly GameObject UIRoot = Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UIRoot"));
+
+        protected UITest()
+        {
+            Get<ICharacterService>().CreateCharacter("Ada", false, false, false);
+        }
+    }
+}
