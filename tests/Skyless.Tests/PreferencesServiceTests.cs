@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Skyless.Assets.Code.Skyless.Game.Handlers;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using UnityEngine;
@@ -8,12 +7,6 @@ namespace Skyless.Tests
 {
     public class PreferencesServiceTests : GameTest
     {
-        private class InputHandler : IRuntimeInputHandler
-        {
-            public readonly List<bool> Resets = new List<bool>();
-            public void ForceControlReset(bool controllerOnly) => Resets.Add(controllerOnly);
-        }
-
         [Fact]
         public void PreferencesStartAtTheirDefaultsAndAreKeptForTheNextRun()
         {
@@ -32,19 +25,28 @@ namespace Skyless.Tests
         }
 
         [Fact]
-        public void AnUpgradeFromAnOldVersionResetsTheControlsOnce()
+        public void AnUpgradeFromAnOldVersionResetsTheStoredControlsOnce()
         {
             var preferences = Get<IPreferencesService>();
-            var input = new InputHandler();
+            var input = Get<IRuntimeInputHandler>();
+            void Choose() => (preferences.UseGamepad, preferences.ControllerHardwareId) = (1, "pad-7");
 
+            Choose();
             preferences.VerifyGameVersion("1.3.0", input);
+            Assert.Equal((0, ""), (preferences.UseGamepad, preferences.ControllerHardwareId));
+
+            Choose();
             preferences.VerifyGameVersion("1.3.0", input);
+            Assert.Equal((1, "pad-7"), (preferences.UseGamepad, preferences.ControllerHardwareId));
+
             PlayerPrefs.SetString("Version", "1.2.3");
             preferences.VerifyGameVersion("1.3.0", input);
+            Assert.Equal((1, ""), (preferences.UseGamepad, preferences.ControllerHardwareId));
+
+            Choose();
             PlayerPrefs.SetString("Version", "1.1");
             preferences.VerifyGameVersion("1.3.0", input);
-
-            Assert.Equal(new[] { false, true }, input.Resets);
+            Assert.Equal((1, "pad-7"), (preferences.UseGamepad, preferences.ControllerHardwareId));
             Assert.Equal("1.3.0", PlayerPrefs.GetString("Version"));
         }
     }
