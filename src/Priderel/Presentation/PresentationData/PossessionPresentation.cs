@@ -1,11 +1,10 @@
 namespace Priderel.Presentation.PresentationData
 {
     /// <summary>
-    /// A quality possessed as it is shown: picture, name and level.
+    /// A quality possessed as it is shown: its name and level.
     /// </summary>
     public class PossessionPresentation
     {
-        public string Image;
         public string Name;
         public int Level;
     }

@@ -4,7 +4,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Qualities
 {
     public interface IStatusWithWords
     {
-        /// <summary>Shows a quality possessed: its picture, name and level.</summary>
+        /// <summary>Shows a quality possessed: its name and level.</summary>
         void Setup(PossessionPresentation possession);
         void Destroy();
     }
