@@ -43,7 +43,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
         }
         public void ShowNotifierUIObject()
         {
-            gameObject.SetActive(false);
+            gameObject.SetActive(true);
         }
 
         public void UpdateNumber(int count)
@@ -64,6 +64,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
             }
             else
             {
+                UpdateText(_currentNumber);
                 if (!_currentlyDisplayed)
                 {
                     Show();
@@ -73,6 +74,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
 
         public void Show()
         {
+            _currentlyDisplayed = true;
         }
 
         public void Hide()
