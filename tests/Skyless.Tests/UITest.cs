@@ -8,10 +8,12 @@ namespace Skyless.Tests
     /// </summary>
     public abstract class UITest : GameTest
     {
-        protected readonly GameObject UIRoot = Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UIRoot"));
+        protected readonly GameObject UIRoot;
 
         protected UITest()
         {
+            // Made here, not in a field initialiser, which would run before EngineTest resets the host.
+            UIRoot = Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UIRoot"));
             Get<ICharacterService>().CreateCharacter("Ada", false, false, false);
         }
     }

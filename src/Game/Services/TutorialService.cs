@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using Priderel.Core.QAssocExtensions;
+using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Tutorial;
 using UnityEngine;
@@ -27,8 +28,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
         public void Init()
         {
-            _tutorials = JsonSerializer.Deserialize<List<Tutorial>>(Resources.Load<TextAsset>("Data/Tutorials").text,
-                new JsonSerializerOptions { IncludeFields = true });
+            var records = JsonSerializer.Deserialize<List<TutorialRecord>>(Resources.Load<TextAsset>("Data/Tutorials").text);
+            _tutorials = records.Select(r => new Tutorial
+            {
+                Header = r.Header,
+                Description = r.Description,
+                Requirements = r.Requirements.Select(q => new EditableQualityRequirement(q.QualityId, q.MinLevel, q.MaxLevel)).ToList()
+            }).ToList();
         }
 
         public void CheckIfTutorialShouldFire()
@@ -44,6 +50,21 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 captain.TutorialState.Shown.Add(tutorial.Header);
                 _popupController.DisplayTutorial(tutorial);
             }
+        }
+
+        /// <summary>A piece of advice as the data holds it; a null bound is no bound.</summary>
+        private class TutorialRecord
+        {
+            public string Header { get; set; }
+            public string Description { get; set; }
+            public List<RequirementRecord> Requirements { get; set; }
+        }
+
+        private class RequirementRecord
+        {
+            public int QualityId { get; set; }
+            public int? MinLevel { get; set; }
+            public int? MaxLevel { get; set; }
         }
     }
 }
