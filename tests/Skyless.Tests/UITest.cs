@@ -8,10 +8,11 @@ namespace Skyless.Tests
     /// </summary>
     public abstract class UITest : GameTest
     {
-        protected readonly GameObject UIRoot = Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UIRoot"));
+        protected readonly GameObject UIRoot;
 
         protected UITest()
         {
+            UIRoot = Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UIRoot"));
             Get<ICharacterService>().CreateCharacter("Ada", false, false, false);
         }
     }
