@@ -10,7 +10,6 @@ using Priderel.Core.QAssoc;
 using Priderel.Core.Result;
 using Priderel.Interfaces.Enums;
 using ModestTree;
-using Rewired;
 using Skyless.Assets.Code.Skyless.Art.Animations.Triggers;
 using Skyless.Assets.Code.Skyless.Art.Managers;
 using Skyless.Assets.Code.Skyless.Audio.Interfaces;

@@ -5,7 +5,6 @@ using Skyless.Assets.Code.Skyless.Audio.Interfaces;
 using Skyless.Assets.Code.Skyless.Audio.Monobehaviors;
 using Skyless.Assets.Code.Skyless.Audio.Services;
 using Skyless.Assets.Code.Skyless.Game;
-using Skyless.Assets.Code.Skyless.Game.Interfaces;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI;
