@@ -38,22 +38,27 @@ namespace Skyless.Assets.Code.Priderel.Data
             });
         }
 
-        public string GetSaveFileName(bool inSpace, string lineageFolderName, bool manual)
+        public string GetSaveFileName(bool inSpace, string lineageFolderName, bool fullPath)
         {
-            return Path.Combine(Application.persistentDataPath, lineageFolderName, (inSpace ? "space" : "port") + (manual ? "_manual" : "") + ".json");
+            return InFolder(inSpace ? "space.json" : "port.json", lineageFolderName, fullPath);
         }
 
-        public string GetSnippetFileName(string lineageFolderName, bool manual)
+        public string GetSnippetFileName(string lineageFolderName, bool fullPath)
         {
-            return Path.Combine(Application.persistentDataPath, lineageFolderName, "snippet" + (manual ? "_manual" : "") + ".json");
+            return InFolder("snippet.json", lineageFolderName, fullPath);
+        }
+
+        private static string InFolder(string fileName, string lineageFolderName, bool fullPath)
+        {
+            return fullPath ? Path.Combine(Application.persistentDataPath, lineageFolderName, fileName) : fileName;
         }
 
         public void Save(SkylessCharacter character, bool inSpace)
         {
-            var path = GetSaveFileName(inSpace, character.LineageFolderName, false);
+            var path = GetSaveFileName(inSpace, character.LineageFolderName, true);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, GenerateRawSaveData(character));
-            File.WriteAllText(GetSnippetFileName(character.LineageFolderName, false), JsonSerializer.Serialize(new
+            File.WriteAllText(GetSnippetFileName(character.LineageFolderName, true), JsonSerializer.Serialize(new
             {
                 character.Name,
                 character.GeneratedWorld.LocationName,

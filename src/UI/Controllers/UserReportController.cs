@@ -317,13 +317,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                     string saveFileNameManualSettlement = _characterRepository.GetSaveFileName(false, lineageFolder, true);
                     string saveFileNameSnippet = _characterRepository.GetSnippetFileName(lineageFolder, false);
                     string saveFileNameManualSnippet = _characterRepository.GetSnippetFileName(lineageFolder, true);
-                    // Each file is attached under its own path as its name.
-                    AddReportAttachment(saveFileNameAutosave, saveFileNameAutosave, "application/json");
-                    AddReportAttachment(saveFileNameManual, saveFileNameManual, "application/json");
-                    AddReportAttachment(saveFileNameSettlement, saveFileNameSettlement, "application/json");
-                    AddReportAttachment(saveFileNameManualSettlement, saveFileNameManualSettlement, "application/json");
-                    AddReportAttachment(saveFileNameSnippet, saveFileNameSnippet, "application/json");
-                    AddReportAttachment(saveFileNameManualSnippet, saveFileNameManualSnippet, "application/json");
+                    // Each pair is passed as display name and path, so each attachment is named
+                    // after its manual-save path and read from that file.
+                    AddReportAttachment(saveFileNameAutosave, saveFileNameManual, "application/json");
+                    AddReportAttachment(saveFileNameSettlement, saveFileNameManualSettlement, "application/json");
+                    AddReportAttachment(saveFileNameSnippet, saveFileNameManualSnippet, "application/json");
                 }
 
                 string currentSaveData = _characterRepository.GenerateRawSaveData(_characterService.CurrentCharacter);

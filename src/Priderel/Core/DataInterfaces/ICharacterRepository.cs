@@ -10,11 +10,11 @@ namespace Priderel.Core.DataInterfaces
         /// <summary>The captain's state as the JSON a save holds.</summary>
         string GenerateRawSaveData(SkylessCharacter character);
 
-        /// <summary>The path of a save made in space (or else in port), by hand (or else automatically).</summary>
-        string GetSaveFileName(bool inSpace, string lineageFolderName, bool manual);
+        /// <summary>The file of the save made in space (or else in port): its full path, or only its name.</summary>
+        string GetSaveFileName(bool inSpace, string lineageFolderName, bool fullPath);
 
-        /// <summary>The path of the short summary shown when choosing a save.</summary>
-        string GetSnippetFileName(string lineageFolderName, bool manual);
+        /// <summary>The file of the short summary shown when choosing a save: its full path, or only its name.</summary>
+        string GetSnippetFileName(string lineageFolderName, bool fullPath);
 
         void Save(SkylessCharacter character, bool inSpace);
     }
