@@ -893,7 +893,7 @@ public class PlayerController : Actor
     {
         if (_characterService.CurrentCharacter.PercentageThroughFuel > 0f)
         {
-            if (_characterService.CurrentCharacter.OverheatState == OverheatState.ThrusterCore)
+            if (_characterService.CurrentCharacter.OverheatState == OverheatState.Normal)
             {
                 Engine engine = _equipmentService.GetEquippedEngine();
                 if (_dockingState == DockingState.Undocked)
@@ -1457,7 +1457,7 @@ public class PlayerController : Actor
         }
         CrossfadeFullSteamChargeSFX();
 
-        if (_characterService.CurrentCharacter.OverheatState == OverheatState.ThrusterCore)
+        if (_characterService.CurrentCharacter.OverheatState == OverheatState.Normal)
         {
             // Projects total heat as the current heat plus the banked fraction plus the charge
             // held by Full Steam Mode; once that reaches MaxHeat the ship is forced to full heat.
@@ -1543,7 +1543,7 @@ public class PlayerController : Actor
         _sfxService.SetTerrorLoop(terrorState > 1);
         _sfxService.SetWonderLoop(terrorState < 0);
 
-        if (_characterService.CurrentCharacter.OverheatState != OverheatState.ThrusterCore)
+        if (_characterService.CurrentCharacter.OverheatState != OverheatState.Normal)
         {
             if (_engineState == EngineState.ActiveBoost)
             {
@@ -1973,7 +1973,7 @@ public class PlayerController : Actor
 
     private void ApplyManifestEffect(HeatQualitativeConsequence.ManifestEffect effect)
     {
-        if (effect == HeatQualitativeConsequence.ManifestEffect.ThrusterMalfunction)
+        if (effect == HeatQualitativeConsequence.ManifestEffect.ThrusterOff)
         {
             // Malfunction disables one random side, and overdrive doubles one random side;
             // ClearManifestEffects resets both sides to 1.
@@ -2116,6 +2116,9 @@ public class PlayerController : Actor
         {
             yield return null;
         }
+
+        var port = FindObjectsOfType<PortBehaviour>().First(p => p.gameObject.scene.name == portName);
+        SetPositionAndRotationAfterWarp(port.transform.position, port.transform.eulerAngles.z);
     }
 
     private void SetPositionAndRotationAfterWarp(Vector3 pos, float zRot)
@@ -2468,6 +2471,7 @@ public class PlayerController : Actor
             {
                 dock.DockingAudio.PlayRandom();
             }
+            StartCoroutine(ThrustOutOfDock(dock));
         }
     }
 

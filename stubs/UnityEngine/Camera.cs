@@ -5,6 +5,9 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         [SerializeField] private float m_OrthographicSize = 5f;
+        [SerializeField] private Color m_BackgroundColor = Color.black;
+
+        public Color backgroundColor { get => m_BackgroundColor; set => m_BackgroundColor = value; }
 
         public float orthographicSize { get => m_OrthographicSize; set => m_OrthographicSize = value; }
 

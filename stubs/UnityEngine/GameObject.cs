@@ -13,6 +13,7 @@ namespace UnityEngine
         internal bool m_IsAsset;
         internal bool m_DontDestroyOnLoad;
         internal string m_Scene = UnityEngine.SceneManagement.SceneManager.s_Active;
+        public UnityEngine.SceneManagement.Scene scene => new UnityEngine.SceneManagement.Scene(m_Scene);
 
         public GameObject() : this("New Game Object")
         {

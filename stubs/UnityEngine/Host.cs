@@ -43,7 +43,8 @@ namespace UnityEngine
         /// <summary>The folder that Resources.Load reads; by default Resources beside the program.</summary>
         public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 
-        /// <summary>Other stand-ins' per-frame work (tweens, timers), run after the coroutines.</summary>
+        /// <summary>Other stand-ins' per-frame work (tweens, timers), run after Update and before the
+        /// coroutines, as those libraries' dispatchers run in the engine's Update.</summary>
         internal static event Action OnFrame;
 
         /// <summary>Other stand-ins' state to clear when the host starts afresh.</summary>
@@ -111,13 +112,13 @@ namespace UnityEngine
             Time.deltaTime = frameDelta;
             RunStarts();
             Broadcast("Update");
+            OnFrame?.Invoke();
             RunCoroutines(Coroutine.Phase.Update);
             foreach (var timed in s_Timed.Where(t => t.time <= Time.time).ToList())
             {
                 s_Timed.Remove(timed);
                 DestroyNow(timed.obj);
             }
-            OnFrame?.Invoke();
             Broadcast("LateUpdate");
             Physics2D.CheckTriggers();
             RunCoroutines(Coroutine.Phase.EndOfFrame);

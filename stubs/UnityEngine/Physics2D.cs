@@ -43,6 +43,7 @@ namespace UnityEngine
         [SerializeField] private float m_AngularDrag = 0.05f;
         [SerializeField] private float m_GravityScale = 1f;
         [SerializeField] private bool m_IsKinematic;
+        [SerializeField] private bool m_FreezeRotation;
         private Vector2 m_Force;
         private float m_Torque;
 
@@ -53,6 +54,7 @@ namespace UnityEngine
         public float angularDrag { get => m_AngularDrag; set => m_AngularDrag = value; }
         public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
         public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
+        public bool freezeRotation { get => m_FreezeRotation; set => m_FreezeRotation = value; }
 
         public Vector2 position
         {
@@ -91,6 +93,7 @@ namespace UnityEngine
             m_Force = Vector2.zero;
             m_Torque = 0f;
             position += m_Velocity * dt;
+            if (m_FreezeRotation) m_AngularVelocity = 0f;
             if (m_AngularVelocity != 0f) rotation += m_AngularVelocity * dt;
         }
     }
@@ -111,6 +114,8 @@ namespace UnityEngine
         internal abstract Vector2 ClosestPoint(Vector2 p);
 
         internal abstract bool Overlaps(Collider2D other);
+
+        public bool OverlapPoint(Vector2 point) => ClosestPoint(point) == point;
     }
 
     public class CircleCollider2D : Collider2D

@@ -65,6 +65,12 @@ namespace UnityEngine
             set => rotation = Quaternion.Euler(value);
         }
 
+        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
+        {
+            this.position = position;
+            this.rotation = rotation;
+        }
+
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
         public Vector3 up => rotation * Vector3.up;

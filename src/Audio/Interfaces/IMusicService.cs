@@ -4,5 +4,8 @@ namespace Skyless.Assets.Code.Skyless.Audio.Interfaces
     {
         /// <summary>Fades the music out over the seconds given.</summary>
         void StopMusic(float fadeTime);
+
+        /// <summary>Starts the wait before the music plays again from nothing.</summary>
+        void ResetTimer();
     }
 }

@@ -15,5 +15,11 @@ namespace Skyless.Assets.Code.Skyless.Audio.Interfaces
 
         /// <summary>Fades the atmosphere out over the seconds given.</summary>
         void StopAtmosphere(float fadeTime);
+
+        /// <summary>Starts or stops the loop heard in a zone of horror.</summary>
+        void SetTerrorLoop(bool on);
+
+        /// <summary>Starts or stops the loop heard in a zone of wonder.</summary>
+        void SetWonderLoop(bool on);
     }
 }

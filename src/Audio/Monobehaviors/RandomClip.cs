@@ -29,10 +29,7 @@ namespace Skyless.Assets.Code.Skyless.Audio.Monobehaviors
             Source.Play();
         }
 
-        public bool IsAudioSourcePlaying()
-        {
-            return Source.isPlaying;
-        }
+        public bool IsAudioSourcePlaying => Source.isPlaying;
 
         /// <summary>
         /// Pauses a playing clip, or resumes one this paused; returns whether it did either.

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using Skyless.Assets.Code.Skyless.Audio.Interfaces;
+using Skyless.Assets.Code.Skyless.Audio.Monobehaviors;
 using UnityEngine;
 using UnityEngine.Audio;
 
@@ -18,6 +19,8 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services
         public AudioSource SelectSource;
         public AudioSource AtmosphereSource;
         public SFXList List;
+        public AudioLooper TerrorLoop;
+        public AudioLooper WonderLoop;
 
         public SFXList SFXList => List;
 
@@ -43,6 +46,16 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services
         public void StopAtmosphere(float fadeTime)
         {
             AudioFade.Out(AtmosphereSource, fadeTime);
+        }
+
+        public void SetTerrorLoop(bool on)
+        {
+            TerrorLoop.ToggleAudio(on);
+        }
+
+        public void SetWonderLoop(bool on)
+        {
+            WonderLoop.ToggleAudio(on);
         }
     }
 }

@@ -22,6 +22,16 @@ namespace Skyless.Assets.Code.Skyless.Game.Config
         public float MedTerrorGain { get; set; }
         public float MaxTerrorGain { get; set; }
         public float TerrorLoss { get; set; }
+        public float HeatPerBurstLateral { get; set; }
+        public float DockAnimDuration { get; set; }
+        public float InCombatCheckDistance { get; set; }
+        public float LeavingDistance1 { get; set; }
+        public float LeavingDistance2 { get; set; }
+        public float MinZoom { get; set; }
+        public float PunchoutIncrease { get; set; }
+        public float FullSteamPunchoutIncrease { get; set; }
+        public float CameraClampDistance { get; set; }
+        public BetterVector3 PlayerStartLocation { get; set; }
         public float[] SurvivalTimerMods { get; set; }
 
         public float SurvivalTimerMod(int survivalDifficulty)

@@ -33,6 +33,32 @@ namespace Skyless.Assets.Code.Skyless.Game.Config
         float MaxTerrorGain { get; }
         float TerrorLoss { get; }
 
+        /// <summary>Heat each burst of the lateral thrusters adds, per second of their depletion.</summary>
+        float HeatPerBurstLateral { get; }
+
+        /// <summary>Seconds the ship takes to glide into a dock.</summary>
+        float DockAnimDuration { get; }
+
+        /// <summary>How near a fighting ship must be for the captain to count as in combat.</summary>
+        float InCombatCheckDistance { get; }
+
+        /// <summary>Distances past the region's edge where the ship is warned it is leaving, and
+        /// where it leaves.</summary>
+        float LeavingDistance1 { get; }
+        float LeavingDistance2 { get; }
+
+        /// <summary>The camera's nearest zoom, and the fractions of it added when fast or fighting,
+        /// and at full steam.</summary>
+        float MinZoom { get; }
+        float PunchoutIncrease { get; }
+        float FullSteamPunchoutIncrease { get; }
+
+        /// <summary>How far past a region's edge the camera may follow the ship.</summary>
+        float CameraClampDistance { get; }
+
+        /// <summary>Where a captain's ship starts in space.</summary>
+        BetterVector3 PlayerStartLocation { get; }
+
         /// <summary>How much longer fuel and supplies last at a survival difficulty.</summary>
         float SurvivalTimerMod(int survivalDifficulty);
     }

@@ -20,6 +20,7 @@ using Skyless.Assets.Code.Skyless.UI.Presenters.HUD;
 using Skyless.Assets.Code.Skyless.UI.Presenters.TitleScreen;
 using Skyless.Assets.Code.Skyless.UI.Tooltips;
 using Skyless.Assets.Code.Skyless.Utilities;
+using Skyless.Assets.Code.Skyless.Utilities.Randomisation;
 using UnityEngine;
 using Zenject;
 
@@ -54,8 +55,27 @@ namespace Skyless.Assets.Code.Skyless.Game.Container
             Container.Bind<ITime>().To<GameTime>().AsSingle();
             Container.Bind<IUnityTime>().To<UnityTime>().AsSingle();
             Container.Bind<IChartController>().To<ChartController>().AsSingle();
+            Container.Bind<EventRepository>().AsSingle();
+            Container.Bind<IEventRepository>().To<EventRepository>().AsSingle();
+            Container.Bind<IStoryletDecksLibrary>().To<StoryletDecksLibrary>().AsSingle();
+            Container.Bind<IStoryletController>().To<StoryletController>().AsSingle();
+            Container.Bind<IRandomUtility>().To<RandomUtility>().AsSingle();
+            Container.Bind<IInstantiator>().To<Instantiator>().AsSingle();
+            Container.Bind<ILocomotiveService>().To<LocomotiveService>().AsSingle();
+            Container.Bind<IOnScreenMessageService>().To<OnScreenMessageService>().AsSingle();
+            Container.Bind<IJettisonController>().To<JettisonController>().AsSingle();
+            Container.Bind<IEquipmentMessageController>().To<EquipmentMessageController>().AsSingle();
+            Container.Bind<IControllerService>().To<ControllerService>().AsSingle();
+            Container.Bind<IHoldController>().To<HoldController>().AsSingle();
+            Container.Bind<IAvailableDiscoveries>().To<AvailableDiscoveries>().AsSingle();
+            Container.Bind<IAmbientColourService>().To<AmbientColourService>().AsSingle();
+            Container.Bind<IHeatConsequenceLibrary>().To<HeatConsequenceLibrary>().AsSingle();
+            Container.Bind<IWorldGenerator>().To<WorldGenerator>().AsSingle();
+            Container.Bind<MetaNodeGraph>().AsSingle();
+            Container.Bind<IProjectileService>().To<ProjectileService>().AsSingle();
 
             Container.Bind<IUIDirector>().FromComponentInHierarchy();
+            Container.Bind<PlayerCamera>().FromComponentInHierarchy();
             Container.Bind<ISFXService>().FromComponentInNewPrefabResource("Prefabs/Audio/SFXService");
             Container.Bind<IMusicService>().FromComponentInNewPrefabResource("Prefabs/Audio/MusicService");
             Container.Bind<IPlayerInput>().To<PlayerInput.PlayerInput>().AsSingle();

@@ -76,6 +76,11 @@ namespace Skyless.Game.Data
             return _qualities.TryGetValue(quality, out var possession) ? possession.EffectiveLevel : 0;
         }
 
+        public int GetEffectiveQualityLevel(int qualityId)
+        {
+            return GetEffectiveQualityLevel(new Quality { Id = qualityId });
+        }
+
         public int GetUnmodifiedQualityLevel(Quality quality)
         {
             return _qualities.TryGetValue(quality, out var possession) ? possession.Level : 0;

@@ -1,3 +1,5 @@
+using Skyless.Assets.Code.Skyless.Game.Data.Achievements;
+
 namespace Skyless.Assets.Code.Skyless.Game.Services
 {
     /// <summary>
@@ -8,6 +10,11 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public bool GogIsSignedIn()
         {
             return false;
+        }
+
+        /// <summary>Nothing counts toward an achievement without a signed-in platform.</summary>
+        public void VisitedRegionsCheck(StateTriggered trigger)
+        {
         }
     }
 }

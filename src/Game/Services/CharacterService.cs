@@ -5,9 +5,11 @@ using Priderel.Core;
 using Priderel.Core.DataInterfaces;
 using Priderel.Core.Provider;
 using Skyless.Assets.Code.Skyless.Game.Data;
+using Skyless.Assets.Code.Skyless.Game.Helpers;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Game.Data;
 using UnityEngine;
 
@@ -92,6 +94,19 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public void EnsureCorrectSlotsAreActive()
         {
             _equipmentService.EnsureLocoAndCharacterSlotsMatch();
+        }
+
+        public IEquipment GetArmament(SlotType type)
+        {
+            return CurrentCharacter.AvailableSlots.FirstOrDefault(s => s.Type == type && EquipmentHelper.IsForWeapon(s) && s.EquippedItem != null)?.EquippedItem;
+        }
+
+        public void ForceReequipEngine(IHUDController hudController)
+        {
+            var slot = CurrentCharacter.AvailableSlots.FirstOrDefault(s => s.Category == global::Priderel.Interfaces.Enums.Category.Engine && s.EquippedItem != null);
+            if (slot != null)
+                CurrentCharacter.TryEquip(slot, slot.EquippedItem, true);
+            hudController.SetFullSteamChargePercentage(0f);
         }
 
         private class NewCaptain

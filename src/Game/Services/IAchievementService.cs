@@ -1,3 +1,5 @@
+using Skyless.Assets.Code.Skyless.Game.Data.Achievements;
+
 namespace Skyless.Assets.Code.Skyless.Game.Services
 {
     /// <summary>
@@ -7,5 +9,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
     {
         /// <summary>Whether the player is signed in to the GOG platform.</summary>
         bool GogIsSignedIn();
+
+        /// <summary>Counts what changed toward the achievements that watch it.</summary>
+        void VisitedRegionsCheck(StateTriggered trigger);
     }
 }

@@ -1,5 +1,6 @@
 using Priderel.Core;
 using Skyless.Assets.Code.Skyless.Game.Data;
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Game.Data;
 
 namespace Skyless.Assets.Code.Skyless.Game.Services
@@ -22,5 +23,12 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
         /// <summary>Turns on the slots that the current locomotive provides, and only those.</summary>
         void EnsureCorrectSlotsAreActive();
+
+        /// <summary>The weapon fitted in an available weapon slot of that type, or null.</summary>
+        IEquipment GetArmament(SlotType type);
+
+        /// <summary>Fits the equipped engine again, so that all who watch the engine slot hear of
+        /// it, and the HUD's full steam charge starts empty.</summary>
+        void ForceReequipEngine(IHUDController hudController);
     }
 }

@@ -1,8 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using Priderel.Core.QAssocExtensions;
 using Skyless.Assets.Code.Skyless.Game.Data;
+using Skyless.Assets.Code.Skyless.Procgen;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
 using Skyless.Assets.Code.Skyless.UI.Presenters.Generic.Tutorial;
 using UnityEngine;
@@ -18,6 +20,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         private readonly IGameState _gameState;
         private readonly ITutorialPopupController _popupController;
         private List<Tutorial> _tutorials = new List<Tutorial>();
+        private readonly Dictionary<Tutorial, NodeZone.ETerrorEffect> _zoneOf = new Dictionary<Tutorial, NodeZone.ETerrorEffect>();
+        private NodeZone.ETerrorEffect _terrorEffect;
 
         public TutorialService(ICharacterService characterService, IGameState gameState, ITutorialPopupController popupController)
         {
@@ -35,6 +39,15 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 Description = r.Description,
                 Requirements = r.Requirements.Select(q => new EditableQualityRequirement(q.QualityId, q.MinLevel, q.MaxLevel)).ToList()
             }).ToList();
+            for (int i = 0; i < records.Count; i++)
+                if (records[i].Zone != null)
+                    _zoneOf[_tutorials[i]] = Enum.Parse<NodeZone.ETerrorEffect>(records[i].Zone);
+        }
+
+        public void UpdateTerrorEffect(NodeZone.ETerrorEffect terrorEffect)
+        {
+            _terrorEffect = terrorEffect;
+            CheckIfTutorialShouldFire();
         }
 
         public void CheckIfTutorialShouldFire()
@@ -45,7 +58,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
             foreach (var tutorial in _tutorials.Where(t => !captain.TutorialState.Shown.Contains(t.Header)).ToList())
             {
-                if (!tutorial.Requirements.Select(r => r.AsQRequirement()).OpenFor(captain))
+                if (!tutorial.Requirements.Select(r => r.AsQRequirement()).OpenFor(captain)
+                    || _zoneOf.TryGetValue(tutorial, out var zone) && zone != _terrorEffect)
                     continue;
                 captain.TutorialState.Shown.Add(tutorial.Header);
                 _popupController.DisplayTutorial(tutorial);
@@ -57,6 +71,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         {
             public string Header { get; set; }
             public string Description { get; set; }
+            /// <summary>The kind of zone the ship must be in, if any.</summary>
+            public string Zone { get; set; }
             public List<RequirementRecord> Requirements { get; set; }
         }
 

@@ -1,24 +1,24 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json;
-using System.Text.Json.Serialization;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Interfaces;
+using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using UnityEngine;
 
 namespace Skyless.Assets.Code.Skyless.Game.Services
 {
     /// <summary>
-    /// The regions in the text asset Data/Regions (JSON), read by Load.
+    /// The regions of the asset Data/WorldData, read by Load.
     /// </summary>
     public class WorldDataRepository : IWorldDataRepository
     {
         private List<RegionData> _regions = new List<RegionData>();
+        private SceneData _emptyScene;
 
         public void Load()
         {
-            var options = new JsonSerializerOptions { IncludeFields = true, Converters = { new JsonStringEnumConverter() } };
-            _regions = JsonSerializer.Deserialize<List<RegionData>>(Resources.Load<TextAsset>("Data/Regions").text, options);
+            _regions = Resources.Load<WorldData>("Data/WorldData").Regions;
+            _emptyScene = ScriptableObject.CreateInstance<SceneData>();
         }
 
         public List<RegionData> GetAllRegions()
@@ -29,6 +29,11 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public RegionData GetRegion(Region region)
         {
             return _regions.First(r => r.Id == region.Id);
+        }
+
+        public SceneData GetScene(SkylessScene scene)
+        {
+            return scene?.SceneData ?? _emptyScene;
         }
     }
 }

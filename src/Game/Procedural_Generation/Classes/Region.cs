@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
+using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Enums;
 
 namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
 {
     /// <summary>
-    /// A region of the captain's world, cut into segments: one row of segments per ring.
+    /// A region of the captain's world, cut into segments: one row of segments per ring, each
+    /// holding the scene the region's data places there.
     /// </summary>
     public class Region
     {
@@ -13,6 +15,16 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
         {
             Id = regionData.Id;
             WorldRegion = regionData.WorldRegion;
+            var rings = GeographyConstants.GetRegionDimentions(WorldRegion).Rings;
+            for (var ring = 0; ring < rings.Length; ring++)
+            {
+                Segments.Add(Enumerable.Range(0, rings[ring].Segments).Select(i => new Segment(this, new SegmentPosition(ring, i))).ToList());
+            }
+            foreach (var placement in regionData.Scenes)
+            {
+                var segment = Segments[placement.Ring][placement.Index];
+                segment.SkylessScene = new SkylessScene(segment, placement.Scene);
+            }
         }
 
         public string Id;

@@ -1,3 +1,5 @@
+using Skyless.Assets.Code.Skyless.Game.Config;
+
 namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
 {
     /// <summary>
@@ -14,5 +16,12 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
         public Region ParentRegion;
         public SegmentPosition Position;
         public SkylessScene SkylessScene;
+
+        /// <summary>The segment's turn about the region's centre, in degrees counter-clockwise from
+        /// straight up: each index a segment's width further round its ring.</summary>
+        public float GetRotation()
+        {
+            return Position.Index * 360f / GeographyConstants.GetRegionDimentions(ParentRegion.WorldRegion).Rings[Position.Ring].Segments;
+        }
     }
 }

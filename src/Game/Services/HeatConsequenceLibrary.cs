@@ -1,0 +1,6 @@
+namespace Skyless.Assets.Code.Skyless.Game.Services
+{
+    public class HeatConsequenceLibrary : IHeatConsequenceLibrary
+    {
+    }
+}
