@@ -22,6 +22,7 @@ namespace UnityEngine.SceneManagement
         /// <summary>Null for a scene that is not loaded, as is its path.</summary>
         public string name { get; }
         public string path => name == null ? null : "Assets/Scenes/" + name + ".unity";
+        public int buildIndex => Host.BuildScenes.IndexOf(name);
         public bool isLoaded => name != null && SceneManager.s_Loaded.Contains(name);
         public bool IsValid() => name != null;
     }

@@ -37,6 +37,10 @@ namespace UnityEngine
         /// <summary>Loads a scene by name in place of the loaded ones.</summary>
         public static void LoadScene(string sceneName) => UnityEngine.SceneManagement.SceneManager.LoadScene(sceneName);
 
+        /// <summary>The scenes of the build settings, in order: a scene's buildIndex is its place here
+        /// (-1 when it is not in the build).</summary>
+        public static readonly List<string> BuildScenes = new List<string>();
+
         /// <summary>Addresses that Application.OpenURL was asked to open.</summary>
         public static readonly List<string> OpenedUrls = new List<string>();
 
@@ -73,6 +77,7 @@ namespace UnityEngine
             foreach (var c in s_Components) c.m_Destroyed = true;
             s_Objects.Clear();
             s_Components.Clear();
+            BuildScenes.Clear();
             s_Coroutines.Clear();
             s_Timed.Clear();
             s_PendingDestroy.Clear();

@@ -28,13 +28,7 @@ namespace Skyless.Tests
 
         protected ShipTest()
         {
-            Camera = Scripted<PlayerCamera>("Main Camera", c =>
-            {
-                c.gameObject.AddComponent<Camera>();
-                c.CameraTwo = new GameObject("Camera Two").AddComponent<Camera>();
-                c.Skybox = new GameObject("Skybox").transform;
-                c.Particles = new GameObject("Particles").transform;
-            });
+            Camera = SceneCamera();
             Captain = Get<ICharacterService>().CurrentCharacter;
             Qualities = Get<IWellKnownQualityProvider>();
             Get<IOnScreenMessageService>().Init();
@@ -92,6 +86,7 @@ namespace Skyless.Tests
 
             Hold(KeyCode.E, 1f);
             Assert.True(Captain.Heat > 0);
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]
@@ -263,6 +258,7 @@ namespace Skyless.Tests
             Assert.Equal(new Vector2(9000f, -600f), (Vector2)Ship.transform.position);
             Assert.False(Get<IGameState>().InWarpAnimation);
             Assert.True(Gate.Animator.GetCurrentAnimatorStateInfo(0).IsName("Gate_entry"));
+            Assert.Empty(Host.Errors);
         }
 
         [Fact]

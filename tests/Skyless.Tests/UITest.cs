@@ -15,5 +15,14 @@ namespace Skyless.Tests
             UIRoot = Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UIRoot"));
             Get<ICharacterService>().CreateCharacter("Ada", false, false, false);
         }
+
+        /// <summary>The camera of the Init Game scene.</summary>
+        internal static PlayerCamera SceneCamera() => Scripted<PlayerCamera>("Main Camera", c =>
+        {
+            c.gameObject.AddComponent<Camera>();
+            c.CameraTwo = new GameObject("Camera Two").AddComponent<Camera>();
+            c.Skybox = new GameObject("Skybox").transform;
+            c.Particles = new GameObject("Particles").transform;
+        });
     }
 }

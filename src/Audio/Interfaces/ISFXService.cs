@@ -21,5 +21,14 @@ namespace Skyless.Assets.Code.Skyless.Audio.Interfaces
 
         /// <summary>Starts or stops the loop heard in a zone of wonder.</summary>
         void SetWonderLoop(bool on);
+
+        /// <summary>Readies the service; the view holds all it needs.</summary>
+        void Init();
+
+        /// <summary>Loops the atmosphere clip at the volume (linear).</summary>
+        void SetAtmosphere(AudioClip clip, float volume);
+
+        /// <summary>The volume (linear) of the effects.</summary>
+        void SetVolume(float volume);
     }
 }

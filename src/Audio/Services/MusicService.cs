@@ -29,6 +29,16 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services
             _silence = 0f;
         }
 
+        public void SetVolume(float volume)
+        {
+            Source.volume = volume;
+        }
+
+        public void ToggleLoop(bool loop)
+        {
+            Source.loop = loop;
+        }
+
         public void StopMusic(float fadeTime)
         {
             AudioFade.Out(Source, fadeTime);

@@ -57,5 +57,22 @@ namespace Skyless.Assets.Code.Skyless.Audio.Services
         {
             WonderLoop.ToggleAudio(on);
         }
+
+        public void Init()
+        {
+        }
+
+        public void SetAtmosphere(AudioClip clip, float volume)
+        {
+            AtmosphereSource.clip = clip;
+            AtmosphereSource.volume = volume;
+            AtmosphereSource.loop = true;
+            AtmosphereSource.Play();
+        }
+
+        public void SetVolume(float volume)
+        {
+            EffectsSource.volume = SelectSource.volume = volume;
+        }
     }
 }

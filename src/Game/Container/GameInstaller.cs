@@ -73,6 +73,22 @@ namespace Skyless.Assets.Code.Skyless.Game.Container
             Container.Bind<IWorldGenerator>().To<WorldGenerator>().AsSingle();
             Container.Bind<MetaNodeGraph>().AsSingle();
             Container.Bind<IProjectileService>().To<ProjectileService>().AsSingle();
+            Container.Bind<IWorldManager>().To<WorldManager>().AsSingle();
+            Container.Bind<IDebugController>().To<DebugController>().AsSingle();
+            Container.Bind<IVesselNameService>().To<VesselNameService>().AsSingle();
+            Container.Bind<IProspectsAndBargainsService>().To<ProspectsAndBargainsService>().AsSingle();
+            Container.Bind<IScoutService>().To<ScoutService>().AsSingle();
+            Container.Bind<IExoticEffectService>().To<ExoticEffectService>().AsSingle();
+            Container.Bind<IDlcService>().To<DlcService>().AsSingle();
+            Container.Bind<IOfficerHudController>().To<OfficerHudController>().AsSingle();
+            Container.Bind<IShopController>().To<ShopController>().AsSingle();
+            Container.Bind<IShipyardController>().To<ShipyardController>().AsSingle();
+            Container.Bind<IFooterController>().To<FooterController>().AsSingle();
+            Container.Bind<ISettingRepository>().To<SettingRepository>().AsSingle();
+            Container.Bind<IPersonaRepository>().To<PersonaRepository>().AsSingle();
+            Container.Bind<IAreaRepository>().To<AreaRepository>().AsSingle();
+            Container.Bind<Utilities.Logging.ILogger>().To<Utilities.Logging.Logger>().AsSingle();
+            Container.Bind<IPlaytestService>().To<PlaytestService>().AsSingle();
 
             Container.Bind<IUIDirector>().FromComponentInHierarchy();
             Container.Bind<PlayerCamera>().FromComponentInHierarchy();

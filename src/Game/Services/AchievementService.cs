@@ -12,8 +12,21 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             return false;
         }
 
-        /// <summary>Nothing counts toward an achievement without a signed-in platform.</summary>
+        /// <summary>Nothing counts toward an achievement without a signed-in platform, so there is
+        /// nothing to watch, count or set up.</summary>
         public void VisitedRegionsCheck(StateTriggered trigger)
+        {
+        }
+
+        public void Init()
+        {
+        }
+
+        public void DisposeOfObserveables()
+        {
+        }
+
+        public void PlaytestSetup()
         {
         }
     }

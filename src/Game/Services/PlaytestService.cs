@@ -3,7 +3,6 @@ using Priderel.Core.DataInterfaces;
 using Priderel.Core.Provider;
 using UnityEngine.SceneManagement;
 using Skyless.Assets.Code.Priderel.Data;
-using Skyless.Assets.Code.Skyless.Extensions;
 using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Handlers;
@@ -305,7 +304,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
             // The scene's Region value is used as an index into the list of all regions, so the
             // enum order must match the repository order or the wrong region id is taken.
-            scene.SkylessScene.ParentSegment.ParentRegion.Id = _worldDataRepository.GetAllRegions()[(int)scene.ScenesData.Region].Id;
+            sceneObj.ParentSegment.ParentRegion.Id = _worldDataRepository.GetAllRegions()[(int)scene.ScenesData.Region].Id;
 
             // The scene instance is attached to the segment before the handover so each holds a
             // reference to the other.

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Enums;
+using UnityEngine;
 
 namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
 {
@@ -11,6 +12,11 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
     /// </summary>
     public class Region
     {
+        /// <summary>The settings change nothing in a region's shape.</summary>
+        public Region(RegionData regionData, IConfiguration configuration) : this(regionData)
+        {
+        }
+
         public Region(RegionData regionData)
         {
             Id = regionData.Id;
@@ -23,7 +29,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
             foreach (var placement in regionData.Scenes)
             {
                 var segment = Segments[placement.Ring][placement.Index];
-                segment.SkylessScene = new SkylessScene(segment, placement.Scene);
+                segment.SkylessScene = new SkylessScene(segment, placement.Scene, Vector2.zero, false);
             }
         }
 

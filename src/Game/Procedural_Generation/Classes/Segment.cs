@@ -17,6 +17,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Classes
         public SegmentPosition Position;
         public SkylessScene SkylessScene;
 
+        /// <summary>Whether the chart shows the segment.</summary>
+        public bool Discovered;
+
         /// <summary>The segment's turn about the region's centre, in degrees counter-clockwise from
         /// straight up: each index a segment's width further round its ring.</summary>
         public float GetRotation()

@@ -9,6 +9,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
     public class SceneData : ScriptableObject
     {
         public string Prefab;
+
+        /// <summary>The place of the scene's region in the world data.</summary>
+        public int Region;
         public List<LandmarkData> LandmarkDatas = new List<LandmarkData>();
         public AudioClip Ambience;
         public float AmbienceVolumeDb;

@@ -1,0 +1,9 @@
+namespace Skyless.Assets.Code.Skyless.Game.Services
+{
+    public class ScoutService : IScoutService
+    {
+        public void InitScoutService()
+        {
+        }
+    }
+}

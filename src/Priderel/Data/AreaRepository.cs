@@ -1,0 +1,8 @@
+using Priderel.Core.DataInterfaces;
+
+namespace Skyless.Assets.Code.Priderel.Data
+{
+    public class AreaRepository : IAreaRepository
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+
+namespace Skyless.Assets.Code.Skyless.UI.Controllers
+{
+    public class DebugController : IDebugController
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Skyless.Assets.Code.Skyless.UI.Interfaces;
+
+namespace Skyless.Assets.Code.Skyless.UI.Controllers
+{
+    public class ShopController : IShopController
+    {
+        public void InitController()
+        {
+        }
+    }
+}
