@@ -20,7 +20,7 @@ container.Instantiate<GameInstaller>().InstallBindings();
 container.Resolve<IRepositoryManager>().Initialise(() => { });
 
 var uiRoot = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/UI/UIRoot"));
-var cameraObject = new GameObject("Main Camera");
+var cameraObject = new GameObject("Main Camera") { tag = "MainCamera" };
 cameraObject.SetActive(false);
 cameraObject.AddComponent<Camera>();
 var camera = cameraObject.AddComponent<PlayerCamera>();

@@ -5,6 +5,8 @@ using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScripts;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.Procgen;
+using Skyless.Assets.Code.Skyless.UI.Presenters;
+using Skyless.Assets.Code.Skyless.UI.Presenters.TitleScreen;
 using Skyless.Game.Data;
 using Steamworks;
 using UnityEngine;
@@ -42,6 +44,17 @@ namespace Skyless.Tests
 
         private Transform Ship => Get<ILocomotiveService>().PlayerTransform;
 
+        private static void Tap(KeyCode key)
+        {
+            Host.PressKey(key);
+            Host.Step();
+            Host.ReleaseKey(key);
+            Host.Run(0.1f);
+        }
+
+        private static GameObject Button(string label) =>
+            Object.FindObjectsOfType<MenuButtonPresenter>().SingleOrDefault(b => b.ButtonText == label)?.gameObject;
+
         [Fact]
         public void ACaptainSavedInSpaceStartsAtTheStartLocationWithTheWorldAroundThem()
         {
@@ -57,6 +70,49 @@ namespace Skyless.Tests
             Assert.True(Ship.position.y > 50f);
             Assert.True(_captain.PercentageThroughFuel > 0f);
             Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void EscapeOpensThePauseMenuAndTheWorldStopsUntilItResumes()
+        {
+            Start();
+            Host.PressKey(KeyCode.W);
+            Host.Run(0.5f);
+            Host.ReleaseKey(KeyCode.W);
+            Tap(KeyCode.Escape);
+            Assert.Equal(new[] { "Resume", "Options", "Give Feedback (F8)", "Return To Title Screen", "Quit" },
+                Object.FindObjectsOfType<MenuButtonPresenter>().Select(b => b.ButtonText));
+
+            var (position, fuel) = (Ship.position, _captain.PercentageThroughFuel);
+            Host.Run(1f);
+            Assert.Equal((position, fuel, 0f, true), (Ship.position, _captain.PercentageThroughFuel, Time.timeScale, Get<IGameState>().TimeStopped));
+            Host.Click(Button("Resume"));
+            Host.Run(0.5f);
+            Assert.Equal((1f, false), (Time.timeScale, Get<IGameState>().TimeStopped));
+            Assert.True(Ship.position.y > position.y);
+        }
+
+        [Fact]
+        public void F8SendsFeedbackAndTheFormOpenedFromThePauseMenuGoesBackToIt()
+        {
+            Start();
+            var form = Object.FindObjectOfType<UserReportPresenter>();
+            Tap(KeyCode.F8);
+            form.CategoryDropdown.value = 1;
+            form.DescriptionInput.text = "The lamp flickers";
+            Host.Click(form.SubmitButton.gameObject);
+            Host.Run(0.1f);
+            Assert.Contains("\"F: The lamp flickers\"", File.ReadAllText(Directory.GetFiles(DataPath + "/UserReports").Single()));
+            Host.Click(form.SubmissionSuccessButton.gameObject);
+
+            Tap(KeyCode.Escape);
+            Host.Click(Button("Give Feedback (F8)"));
+            Host.Run(0.1f);
+            Assert.True(form.MainPanel.activeSelf);
+            Tap(KeyCode.Escape);
+            Assert.False(form.MainPanel.activeSelf);
+            Assert.True(Get<IGameState>().GamePaused.Value && Button("Resume") != null);
+            Assert.Single(Directory.GetFiles(DataPath + "/UserReports"));
         }
 
         [Fact]

@@ -19,6 +19,7 @@ namespace Skyless.Tests
         /// <summary>The camera of the Init Game scene.</summary>
         internal static PlayerCamera SceneCamera() => Scripted<PlayerCamera>("Main Camera", c =>
         {
+            c.gameObject.tag = "MainCamera";
             c.gameObject.AddComponent<Camera>();
             c.CameraTwo = new GameObject("Camera Two").AddComponent<Camera>();
             c.Skybox = new GameObject("Skybox").transform;

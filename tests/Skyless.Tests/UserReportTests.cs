@@ -119,7 +119,7 @@ namespace Skyless.Tests
         [Fact]
         public void ClosingPutsBackWhatItFoundAndNoSecondReportOpensMeanwhile()
         {
-            (Time.timeScale, _state.GamePaused.Value, _state.GamepadActive.Value) = (0.5f, true, true);
+            (_state.GamePaused.Value, Time.timeScale, _state.GamepadActive.Value) = (true, 0.5f, true);
             Press(KeyCode.F8);
             Assert.False(_state.GamepadActive.Value);
             _form.DescriptionInput.text = "Draft";

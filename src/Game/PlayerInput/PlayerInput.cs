@@ -41,6 +41,7 @@ namespace Skyless.Assets.Code.Skyless.Game.PlayerInput
         private readonly Subject<ControlVelocity> _keyHeld = new Subject<ControlVelocity>();
         private readonly Subject<ControlVelocity> _update = new Subject<ControlVelocity>();
         private bool _enabled = true;
+        private int _enabledInFrame = -1;
 
         public PlayerInput()
         {
@@ -69,11 +70,14 @@ namespace Skyless.Assets.Code.Skyless.Game.PlayerInput
         public void EnableInput()
         {
             _enabled = true;
+            // The key that closed what disabled the input (Escape on the feedback form) is not
+            // read again in the same frame.
+            _enabledInFrame = Time.frameCount;
         }
 
         private void ReadControls()
         {
-            if (!_enabled)
+            if (!_enabled || Time.frameCount == _enabledInFrame)
                 return;
             foreach (ControlOption option in Enum.GetValues(typeof(ControlOption)))
             {

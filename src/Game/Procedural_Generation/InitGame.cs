@@ -64,6 +64,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
 		[Inject] private IRuntimeInputHandler _runtimeInputHandler;
 		[Inject] private ITooltip _tooltip;
 		[Inject] private IInteractionPrompt _interactionPrompt;
+		[Inject] private IUserReportController _userReportController;
+		[Inject] private IPauseMenuController _pauseMenuController;
 
 		[Space(10f)] public string TestCharacterName = "Testing Character";
 		public int TestCharacterPersonaID = 8596;
@@ -204,6 +206,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
 			_storyletController.InitController();
 			_shopController.InitController();
 			_shipyardController.InitController();
+			_userReportController.Initialise();
 			_availableDiscoveries.ResetDiscoveries();
 			_exoticEffectService.Init();
 			_scoutService.InitScoutService();

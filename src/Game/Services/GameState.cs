@@ -5,6 +5,16 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 {
     public class GameState : IGameState
     {
+        public GameState()
+        {
+            // While the game is paused, time is stopped; both come back when it resumes.
+            GamePaused.Subscribe(paused =>
+            {
+                TimeStopped = paused;
+                Time.timeScale = paused ? 0f : 1f;
+            });
+        }
+
         public ReactiveProperty<bool> CannotChangeStorylet { get; } = new ReactiveProperty<bool>();
         public ReactiveProperty<bool> GamePaused { get; } = new ReactiveProperty<bool>();
         public ReactiveProperty<bool> GamepadActive { get; } = new ReactiveProperty<bool>();
