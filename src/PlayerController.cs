@@ -2478,6 +2478,7 @@ public class PlayerController : Actor
     private IEnumerator ThrustOutOfDock(PortBehaviour dock)
     {
         float cur = 0f;
+        float forwardThrust = ForwardThrust;
         _dockingState = DockingState.Undocking;
         while (cur < 1.5f)
         {
@@ -2490,6 +2491,7 @@ public class PlayerController : Actor
 
             yield return null;
         }
+        ForwardThrust = forwardThrust;
         _dockingState = DockingState.Undocked;
         dock.FinishedDockingSequence();
     }

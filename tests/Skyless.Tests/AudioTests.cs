@@ -28,7 +28,7 @@ namespace Skyless.Tests
             manager.Active = Sound<AudioLooper>("Active", Clip("hum"));
             manager.Dormant = Sound<AudioLooper>("Dormant", Clip("drone"));
             manager.Transition = Sound<RandomClip>("Transition", Clip("crack"));
-            manager.TriggerReset();
+            manager.Active.GetComponent<AudioSource>().Play(); // the hum plays on waking
 
             manager.TriggerHarvest();
             Assert.False(Playing(manager.Active));

@@ -237,6 +237,7 @@ namespace Skyless.Tests
             Run(1.6f);
             Assert.Equal(DockingState.Undocked, Ship.CurrentDockingState());
             Assert.True(Ship.transform.position.y > 350f);
+            Assert.Equal(200f, Ship.ForwardThrust);
         }
     }
 

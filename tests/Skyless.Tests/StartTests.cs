@@ -156,9 +156,9 @@ namespace Skyless.Tests
             Container.Inject(UITest.SceneCamera());
         }
 
-        private SceneBehaviour PlayScene()
+        private SceneBehaviour PlayScene(string name = "Wreck")
         {
-            var scene = Container.InstantiatePrefabForComponent<SceneBehaviour>(Resources.Load<GameObject>("Prefabs/Scenes/Wreck"), null);
+            var scene = Container.InstantiatePrefabForComponent<SceneBehaviour>(Resources.Load<GameObject>("Prefabs/Scenes/" + name), null);
             Host.Run(0.1f);
             return scene;
         }
@@ -176,6 +176,15 @@ namespace Skyless.Tests
             Assert.Same(scene, captain.GeneratedWorld.GetCurrentSegment().SkylessScene.ScriptInstance);
             Assert.True(captain.GeneratedWorld.GetCurrentSegment().Discovered);
             Assert.Single(scene.NodeZones.Single().Actors);
+            Assert.Empty(Host.Errors);
+        }
+
+        [Fact]
+        public void ASceneOfAnotherRegionIsPlayedInThatRegion()
+        {
+            Host.IsEditor = true;
+            PlayScene("EleutheriaRelay");
+            Assert.Equal("25d750b5-bb46-409c-8a94-5676bad0df17", Get<ICharacterService>().CurrentCharacter.GeneratedWorld.CurrentRegionId);
             Assert.Empty(Host.Errors);
         }
 

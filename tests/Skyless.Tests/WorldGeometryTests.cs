@@ -54,6 +54,7 @@ namespace Skyless.Tests
             Assert.Equal("0:0", Names(new[] { At(200, 500).GetOccupiedSegment(Home) }));
             Assert.Equal("1:0", Names(new[] { At(100, 1500).GetOccupiedSegment(Home) }));
             Assert.Equal("1:1", Names(new[] { At(135, 1500).GetOccupiedSegment(Home) }));
+            Assert.Equal("1:0", Names(new[] { At(112.3f, 1500).GetOccupiedSegment(Home) }));
             Assert.Equal("1:7", Names(new[] { At(50, 1500).GetOccupiedSegment(Home) }));
             Assert.Equal("2:0", Names(new[] { At(90, 3000).GetOccupiedSegment(Home) }));
             Assert.Equal("2:3", Names(new[] { At(180, 9000).GetOccupiedSegment(Home) }));
@@ -65,7 +66,7 @@ namespace Skyless.Tests
         {
             Assert.Equal("0:0 1:1 1:7", Names(RegionLocationHelper.GetNeighbours(new SegmentPosition(1, 0), Home)));
             Assert.Equal("1:4 1:5 2:6 2:8", Names(RegionLocationHelper.GetNeighbours(new SegmentPosition(2, 7), Home)));
-            Assert.Empty(RegionLocationHelper.GetNeighbours(new SegmentPosition(0, 0), Home));
+            Assert.Equal("1:0 1:1 1:2 1:3 1:4 1:5 1:6 1:7", Names(RegionLocationHelper.GetNeighbours(new SegmentPosition(0, 0), Home)));
         }
 
         [Fact]

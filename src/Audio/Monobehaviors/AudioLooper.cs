@@ -10,8 +10,6 @@ namespace Skyless.Assets.Code.Skyless.Audio.Monobehaviors
     {
         public AudioSource Source;
 
-        private bool _on;
-
         private void Awake()
         {
             if (Source == null)
@@ -20,10 +18,9 @@ namespace Skyless.Assets.Code.Skyless.Audio.Monobehaviors
 
         public void ToggleAudio(bool on)
         {
-            if (on == _on)
+            if (on == Source.isPlaying)
                 return;
 
-            _on = on;
             if (on)
             {
                 Source.loop = true;

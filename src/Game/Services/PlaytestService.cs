@@ -305,6 +305,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             // The scene's Region value is used as an index into the list of all regions, so the
             // enum order must match the repository order or the wrong region id is taken.
             sceneObj.ParentSegment.ParentRegion.Id = _worldDataRepository.GetAllRegions()[(int)scene.ScenesData.Region].Id;
+            chara.GeneratedWorld.CurrentRegionId = sceneObj.ParentSegment.ParentRegion.Id;
 
             // The scene instance is attached to the segment before the handover so each holds a
             // reference to the other.

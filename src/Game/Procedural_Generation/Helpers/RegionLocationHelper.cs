@@ -102,8 +102,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers
 
 			var deg = GeometryHelper.CalculateAngleFromOrigin(pos, region.Position);
 
-			// Integer division: 360 / 7 segments gives 51, not 51.43.
-			var segmentSize =  360/ GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[ring].Segments;
+			var segmentSize =  360f / GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[ring].Segments;
 			// Shifts the angle so segment 0 is centred on the +90 degree direction, e.g. with 8
 			// segments (45 each) a point at 90 degrees becomes -22.5, then 337.5.
 			deg = deg - 90f;
@@ -156,7 +155,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers
 		}
 
 		/// <summary>
-		/// Returns an empty set for ring 0.
+		/// The centre (ring 0) touches every segment of ring 1.
 		/// </summary>
 		public static IEnumerable<SegmentPosition> GetNeighbours(SegmentPosition segment, RegionData region)
 		{
@@ -164,15 +163,15 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers
 
 			if (segment.Ring == 0)
 			{
-				for (int i = 0; i < GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[segment.Ring].Segments; i++)
+				for (int i = 0; i < GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[segment.Ring + 1].Segments; i++)
 				{
+					neighbours.Add(new SegmentPosition(segment.Ring + 1, i));
 				}
 			}
 			else
 			{
 				var borderPositions = new List<Vector3>();
-				// Integer division as in GetSegment.
-				var degPerSegment = 360 / GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[segment.Ring].Segments;
+				var degPerSegment = 360f / GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[segment.Ring].Segments;
 
 				var ringOffset = GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[segment.Ring].Radius - GeographyConstants
 					.GetRegionDimentions(region.WorldRegion).Rings[segment.Ring- 1].Radius;
