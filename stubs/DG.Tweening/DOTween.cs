@@ -21,7 +21,7 @@ namespace DG.Tweening
         internal Sequence m_Owner;
         internal Object m_Target;
         internal Ease m_Ease;
-        internal Action m_OnComplete, m_OnUpdate;
+        internal Action m_OnComplete;
 
         internal Tween() => DOTween.s_Tweens.Add(this);
 
@@ -38,7 +38,6 @@ namespace DG.Tweening
             }
             m_Elapsed = Math.Min(time, m_Duration);
             Run(m_Elapsed);
-            Host.Call(() => m_OnUpdate?.Invoke());
             if (m_Elapsed < m_Duration || m_Done) return;
             m_Done = true;
             Host.Call(() => m_OnComplete?.Invoke());
@@ -130,13 +129,6 @@ namespace DG.Tweening
                 if (t.m_Frame != Time.frameCount)
                     t.Goto(t.m_Elapsed + (t.m_Unscaled ? Time.unscaledDeltaTime : Time.deltaTime));
         }
-
-        internal static int Kill(Object target, bool complete)
-        {
-            var found = s_Tweens.FindAll(t => ReferenceEquals(t.m_Target, target));
-            foreach (var t in found) t.Kill(complete);
-            return found.Count;
-        }
     }
 
     public static class TweenSettingsExtensions
@@ -157,12 +149,6 @@ namespace DG.Tweening
         public static T OnComplete<T>(this T t, Action action) where T : Tween
         {
             t.m_OnComplete = action;
-            return t;
-        }
-
-        public static T OnUpdate<T>(this T t, Action action) where T : Tween
-        {
-            t.m_OnUpdate = action;
             return t;
         }
 
@@ -202,8 +188,5 @@ namespace DG.Tweening
                     target.position = p;
                 };
             });
-
-        /// <summary>Kills the tweens on this target; with complete, each first jumps to its end.</summary>
-        public static int DOKill(this Component target, bool complete = false) => DOTween.Kill(target, complete);
     }
 }

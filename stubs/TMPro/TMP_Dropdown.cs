@@ -45,16 +45,6 @@ namespace TMPro
         /// <summary>The text that shows the chosen option.</summary>
         public TextMeshProUGUI captionText { get => m_CaptionText; set => m_CaptionText = value; }
 
-        public List<OptionData> options
-        {
-            get => m_Options;
-            set
-            {
-                m_Options = value;
-                RefreshShownValue();
-            }
-        }
-
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
 
         /// <summary>The chosen option's index, kept within the options.</summary>

@@ -187,17 +187,11 @@ namespace UniRx
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext) =>
             source.Subscribe(new Observer<T>(onNext));
 
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted) =>
-            source.Subscribe(new Observer<T>(onNext, null, onCompleted));
-
         public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) =>
             Create<T>(o => source.Subscribe(new Observer<T>(x =>
             {
                 if (predicate(x)) o.OnNext(x);
             }, o.OnError, o.OnCompleted)));
-
-        public static IObservable<TResult> Select<T, TResult>(this IObservable<T> source, Func<T, TResult> selector) =>
-            Create<TResult>(o => source.Subscribe(new Observer<T>(x => o.OnNext(selector(x)), o.OnError, o.OnCompleted)));
 
         // Sends the values in lists of count; what is left when the source ends goes last.
         public static IObservable<IList<T>> Buffer<T>(this IObservable<T> source, int count) =>

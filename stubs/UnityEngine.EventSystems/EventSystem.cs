@@ -1,6 +1,6 @@
 // Stand-in for Unity UI's event system (UnityEngine.EventSystems): the handler interfaces and
 // event data, and the selected object. Pointer events come from UnityEngine.Host (Host.Click,
-// Host.PointerEnter, Host.PointerExit), not from a real pointer.
+// Host.PointerEnter), not from a real pointer.
 namespace UnityEngine.EventSystems
 {
     public abstract class UIBehaviour : MonoBehaviour

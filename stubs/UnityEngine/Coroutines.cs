@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine's coroutine types: Coroutine and the yield instructions.
-using System;
 using System.Collections;
 
 namespace UnityEngine
@@ -97,17 +96,5 @@ namespace UnityEngine
 
         public float waitTime { get; set; }
         public override bool keepWaiting => false;
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting => !m_Predicate();
     }
 }

@@ -104,21 +104,5 @@ namespace UnityEngine
             }
             return default;
         }
-
-        /// <summary>An active object by name, or by a path of names from a root ("a/b").</summary>
-        public static GameObject Find(string name)
-        {
-            var parts = name.TrimStart('/').Split('/', 2);
-            foreach (var go in Host.SceneObjects())
-            {
-                if (go.transform.parent != null || go.name != parts[0]) continue;
-                var found = parts.Length == 1 ? go : go.transform.Find(parts[1])?.gameObject;
-                if (found != null && found.activeInHierarchy) return found;
-            }
-            return parts.Length == 1 ? Host.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy) : null;
-        }
-
-        public static GameObject FindWithTag(string tag) =>
-            Host.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
     }
 }

@@ -154,10 +154,6 @@ namespace UnityEngine
         public static void PointerEnter(GameObject target) =>
             Send<IPointerEnterHandler>(target, h => h.OnPointerEnter(PointerData(target)), true);
 
-        /// <summary>The pointer moving off an object.</summary>
-        public static void PointerExit(GameObject target) =>
-            Send<IPointerExitHandler>(target, h => h.OnPointerExit(PointerData(target)), true);
-
         private static PointerEventData PointerData(GameObject target) =>
             new PointerEventData(EventSystem.current) { pointerPress = target, position = Input.mousePosition };
 

@@ -45,9 +45,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Host.Clone(original, null, true, (position, rotation));
 
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Host.Clone(original, parent, true, (position, rotation));
-
         /// <summary>Destroyed at the end of the current frame (at once outside a frame).</summary>
         public static void Destroy(Object obj) => Host.Destroy(obj, 0f);
 

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's 2D physics: layers, Rigidbody2D (velocity, forces and drag on
-// each fixed step), circle and box colliders, trigger enter/exit messages and OverlapCircleAll.
+// each fixed step), circle colliders, trigger enter/exit messages and OverlapCircleAll.
 // Colliders do not push each other apart; only triggers are reported.
 using System;
 using System.Collections.Generic;
@@ -45,13 +45,9 @@ namespace UnityEngine
         [SerializeField] private bool m_IsKinematic;
         [SerializeField] private bool m_FreezeRotation;
         private Vector2 m_Force;
-        private float m_Torque;
 
         public Vector2 velocity { get => m_Velocity; set => m_Velocity = value; }
         public float angularVelocity { get => m_AngularVelocity; set => m_AngularVelocity = value; }
-        public float mass { get => m_Mass; set => m_Mass = value; }
-        public float drag { get => m_Drag; set => m_Drag = value; }
-        public float angularDrag { get => m_AngularDrag; set => m_AngularDrag = value; }
         public float gravityScale { get => m_GravityScale; set => m_GravityScale = value; }
         public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
         public bool freezeRotation { get => m_FreezeRotation; set => m_FreezeRotation = value; }
@@ -74,24 +70,15 @@ namespace UnityEngine
             else m_Force += force;
         }
 
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse) m_AngularVelocity += torque / m_Mass;
-            else m_Torque += torque;
-        }
-
         internal void Step(float dt)
         {
             if (!m_IsKinematic)
             {
                 m_Velocity += (m_Force / m_Mass + Physics2D.gravity * m_GravityScale) * dt;
                 m_Velocity *= 1f / (1f + dt * m_Drag);
-                // The turning inertia is taken as the mass, there being no shapes to measure.
-                m_AngularVelocity += m_Torque / m_Mass * Mathf.Rad2Deg * dt;
                 m_AngularVelocity *= 1f / (1f + dt * m_AngularDrag);
             }
             m_Force = Vector2.zero;
-            m_Torque = 0f;
             position += m_Velocity * dt;
             if (m_FreezeRotation) m_AngularVelocity = 0f;
             if (m_AngularVelocity != 0f) rotation += m_AngularVelocity * dt;
@@ -108,7 +95,6 @@ namespace UnityEngine
         public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
         internal Vector2 Centre => transform.TransformPoint(m_Offset);
-        internal float Angle => transform.eulerAngles.z * Mathf.Deg2Rad;
 
         /// <summary>The point of this shape nearest to p (p itself when inside).</summary>
         internal abstract Vector2 ClosestPoint(Vector2 p);
@@ -141,49 +127,6 @@ namespace UnityEngine
 
         internal override bool Overlaps(Collider2D other) =>
             Vector2.Distance(other.ClosestPoint(Centre), Centre) < WorldRadius;
-    }
-
-    public class BoxCollider2D : Collider2D
-    {
-        [SerializeField] private Vector2 m_Size = Vector2.one;
-
-        public Vector2 size { get => m_Size; set => m_Size = value; }
-
-        private Vector2 HalfExtents
-        {
-            get
-            {
-                var s = transform.lossyScale;
-                return new Vector2(m_Size.x * Math.Abs(s.x), m_Size.y * Math.Abs(s.y)) / 2f;
-            }
-        }
-
-        private Vector2 Axis(int i) => i == 0
-            ? new Vector2(Mathf.Cos(Angle), Mathf.Sin(Angle))
-            : new Vector2(-Mathf.Sin(Angle), Mathf.Cos(Angle));
-
-        internal override Vector2 ClosestPoint(Vector2 p)
-        {
-            var d = p - Centre;
-            var h = HalfExtents;
-            return Centre + Axis(0) * Mathf.Clamp(Vector2.Dot(d, Axis(0)), -h.x, h.x)
-                          + Axis(1) * Mathf.Clamp(Vector2.Dot(d, Axis(1)), -h.y, h.y);
-        }
-
-        internal override bool Overlaps(Collider2D other)
-        {
-            if (!(other is BoxCollider2D box)) return other.Overlaps(this);
-            // Separating axes: the two edge directions of each box.
-            foreach (var axis in new[] { Axis(0), Axis(1), box.Axis(0), box.Axis(1) })
-            {
-                var distance = Math.Abs(Vector2.Dot(box.Centre - Centre, axis));
-                if (distance >= Reach(axis) + box.Reach(axis)) return false;
-            }
-            return true;
-        }
-
-        private float Reach(Vector2 axis) =>
-            HalfExtents.x * Math.Abs(Vector2.Dot(Axis(0), axis)) + HalfExtents.y * Math.Abs(Vector2.Dot(Axis(1), axis));
     }
 
     public static class Physics2D

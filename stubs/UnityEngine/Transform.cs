@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         [SerializeField] private Vector3 m_LocalPosition;
@@ -27,12 +21,6 @@ namespace UnityEngine
         {
             get => m_LocalPosition;
             set => m_LocalPosition = value;
-        }
-
-        public Quaternion localRotation
-        {
-            get => m_LocalRotation;
-            set => m_LocalRotation = value;
         }
 
         public Vector3 localScale
@@ -87,16 +75,6 @@ namespace UnityEngine
 
         private static float Divide(float a, float b) => b == 0f ? 0f : a / b;
 
-        public void Translate(Vector3 translation, Space relativeTo = Space.Self) =>
-            position += relativeTo == Space.Self ? rotation * translation : translation;
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            var q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
-            else rotation = q * rotation;
-        }
-
         public Transform parent
         {
             get => m_Parent;
@@ -133,13 +111,6 @@ namespace UnityEngine
             m_Parent.m_Children.Insert(0, this);
         }
 
-        public void SetAsLastSibling()
-        {
-            if (m_Parent == null) return;
-            m_Parent.m_Children.Remove(this);
-            m_Parent.m_Children.Add(this);
-        }
-
         /// <summary>A child, including an inactive one, by name or by a path of names ("a/b").</summary>
         public Transform Find(string path)
         {
@@ -150,13 +121,6 @@ namespace UnityEngine
                 if (current == null) return null;
             }
             return current;
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (var t = this; t != null; t = t.m_Parent)
-                if (t == other) return true;
-            return false;
         }
 
         public IEnumerator GetEnumerator() => new List<Transform>(m_Children).GetEnumerator();

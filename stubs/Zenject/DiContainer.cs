@@ -173,7 +173,7 @@ namespace Zenject
     }
 
     /// <summary>How a bound contract is made: To a concrete type (the contract itself by default)
-    /// or FromInstance; AsSingle shares one instance per concrete type, AsTransient makes a new one each time.</summary>
+    /// or FromInstance; AsSingle shares one instance per concrete type, else a new one is made each time.</summary>
     public class ConcreteBinder<TContract>
     {
         internal Type m_Concrete = typeof(TContract);
@@ -219,12 +219,6 @@ namespace Zenject
         public ConcreteBinder<TContract> AsSingle()
         {
             m_Single = true;
-            return this;
-        }
-
-        public ConcreteBinder<TContract> AsTransient()
-        {
-            m_Single = false;
             return this;
         }
     }

@@ -1,9 +1,7 @@
-using System.Collections.Generic;
 using Priderel.Core.Provider;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Game.Data;
-using UniRx;
 using UnityEngine;
 using Xunit;
 
@@ -43,17 +41,14 @@ namespace Skyless.Tests
         }
 
         [Fact]
-        public void FuelBurnsByWeightAndIsReportedAsItGoes()
+        public void FuelBurnsByWeightUnlessTimeIsStopped()
         {
-            var reported = new List<float>();
-            Get<ICharacterObservable>().WhenFuelChange.Subscribe(reported.Add);
-
             _handler.FuelReduction(15f);
             _captain.AcquireQualityAtExplicitLevel(_q.Weight(), 500);
             _handler.FuelReduction(15f);
 
             Assert.Equal(8, Level(_q.Fuel()));
-            Assert.Equal(new[] { 0.5f, 0.5f }, reported);
+            Assert.Equal(0.5f, _captain.PercentageThroughFuel);
             Get<IGameState>().TimeStopped = true;
             _handler.FuelReduction(60f);
             Assert.Equal(8, Level(_q.Fuel()));

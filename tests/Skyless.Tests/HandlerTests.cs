@@ -39,7 +39,7 @@ namespace Skyless.Tests
             var ship = new GameObject("Ship");
             ship.AddComponent<Rigidbody2D>().gravityScale = 0f;
             var parentHandler = ship.AddComponent<RecordingHandler>();
-            var hull = Body<BoxCollider2D>("Hull", Vector3.zero, trigger: true);
+            var hull = Body<CircleCollider2D>("Hull", Vector3.zero, trigger: true);
             hull.transform.SetParent(ship.transform);
             hull.gameObject.AddComponent<CollisionHandler>().parentScript = parentHandler;
             var rock = Body<CircleCollider2D>("Rock", new Vector3(5, 0, 0));
@@ -56,7 +56,7 @@ namespace Skyless.Tests
         [Fact]
         public void TriggersOnAHandlerWithoutParentAreIgnored()
         {
-            var loose = Body<BoxCollider2D>("Loose", Vector3.zero, trigger: true, rigidbody: true);
+            var loose = Body<CircleCollider2D>("Loose", Vector3.zero, trigger: true, rigidbody: true);
             loose.gameObject.AddComponent<CollisionHandler>();
             Body<CircleCollider2D>("Rock", Vector3.zero);
 

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Reflection;
 using Skyless.Assets.Code.Skyless.Game.Data;
 using Skyless.Assets.Code.Skyless.Game.Procedural_Generation;
@@ -6,7 +5,6 @@ using Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourScrip
 using Skyless.Assets.Code.Skyless.Game.Services;
 using Skyless.Assets.Code.Skyless.UI.Controllers;
 using Skyless.Assets.Code.Skyless.UI.Interfaces;
-using UniRx;
 using UnityEngine;
 using Xunit;
 using Zenject;
@@ -21,8 +19,6 @@ namespace Skyless.Tests
             var camera = new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
             camera.orthographicSize = 100f;
             var ship = Scripted<DummyPlayerMovement>("Test ship", s => Container.Inject(s));
-            var docking = new List<bool>();
-            Get<ICharacterObservable>().WhenDockingChange.Subscribe(docking.Add);
 
             Host.MoveMouse(new Vector3(1920, 540));
             Host.PressMouseButton(0);
@@ -42,7 +38,7 @@ namespace Skyless.Tests
 
             Host.PressMouseButton(0);
             Host.Step();
-            Assert.Equal(new[] { true, false }, docking);
+            Assert.False(ship.Docked);
             Assert.Contains("Leaving dock!", Host.Logged);
         }
 

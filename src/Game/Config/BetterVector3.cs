@@ -15,6 +15,5 @@ namespace Skyless.Assets.Code.Skyless.Game.Config
         public float Z { get; set; }
 
         public static implicit operator Vector3(BetterVector3 v) => new Vector3(v.X, v.Y, v.Z);
-        public static implicit operator BetterVector3(Vector3 v) => new BetterVector3 { X = v.x, Y = v.y, Z = v.z };
     }
 }

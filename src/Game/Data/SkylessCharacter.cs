@@ -21,7 +21,6 @@ namespace Skyless.Game.Data
         private readonly ICharacterObservable _observable;
         private readonly Dictionary<Quality, CharacterQPossession> _qualities = new Dictionary<Quality, CharacterQPossession>();
         private Dictionary<int, int> _enhancements = new Dictionary<int, int>();
-        private CharacterStatus _status;
 
         public SkylessCharacter(ICharacterObservable observable)
         {
@@ -48,16 +47,6 @@ namespace Skyless.Game.Data
         public Dictionary<Quality, int> BankedItems = new Dictionary<Quality, int>();
         public TutorialState TutorialState = new TutorialState();
         public GeneratedWorld GeneratedWorld = new GeneratedWorld();
-
-        public CharacterStatus Status
-        {
-            get => _status;
-            set
-            {
-                _status = value;
-                _observable.StatusChange(value);
-            }
-        }
 
         /// <summary>The slots the current locomotive provides.</summary>
         public IEnumerable<Slot> AvailableSlots => Slots.Where(s => s.Active);

@@ -23,20 +23,14 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public IObservable<Slot> WhenEquipmentChange => _equipment;
         public IObservable<Quality> WhenEquipThing => _equipThing;
         public IObservable<int> WhenHeatChange => _heat;
-        public IObservable<float> WhenFuelChange => _fuel;
-        public IObservable<float> WhenSuppliesChange => _supplies;
         public IObservable<CharacterStatus> WhenStatusChange => _status;
-        public IObservable<bool> WhenDockingChange => _docking;
-        public IObservable<bool> WhenTutorialsEnabledChange => _tutorialsEnabled;
         public IObservable<List<HeatQualitativeConsequence.ManifestEffect>> WhenManifestEffectChange => _manifestEffects;
 
         public void QualityLevelChange(CharacterQPossession possession) => _qualityLevel.OnNext(possession);
         public void EquipmentChange(Slot slot) => _equipment.OnNext(slot);
-        public void EquipThing(Quality quality) => _equipThing.OnNext(quality);
         public void HeatChange(int heat) => _heat.OnNext(heat);
         public void FuelChange(float percentageThroughFuel) => _fuel.OnNext(percentageThroughFuel);
         public void SuppliesChange(float percentageThroughSupply) => _supplies.OnNext(percentageThroughSupply);
-        public void StatusChange(CharacterStatus status) => _status.OnNext(status);
         public void DockingChange(bool docked) => _docking.OnNext(docked);
         public void TutorialsEnabledChange(bool enabled) => _tutorialsEnabled.OnNext(enabled);
         public void ManifestEffectChange(List<HeatQualitativeConsequence.ManifestEffect> effects) => _manifestEffects.OnNext(effects);

@@ -16,20 +16,14 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         IObservable<Slot> WhenEquipmentChange { get; }
         IObservable<Quality> WhenEquipThing { get; }
         IObservable<int> WhenHeatChange { get; }
-        IObservable<float> WhenFuelChange { get; }
-        IObservable<float> WhenSuppliesChange { get; }
         IObservable<CharacterStatus> WhenStatusChange { get; }
-        IObservable<bool> WhenDockingChange { get; }
-        IObservable<bool> WhenTutorialsEnabledChange { get; }
         IObservable<List<HeatQualitativeConsequence.ManifestEffect>> WhenManifestEffectChange { get; }
 
         void QualityLevelChange(CharacterQPossession possession);
         void EquipmentChange(Slot slot);
-        void EquipThing(Quality quality);
         void HeatChange(int heat);
         void FuelChange(float percentageThroughFuel);
         void SuppliesChange(float percentageThroughSupply);
-        void StatusChange(CharacterStatus status);
         void DockingChange(bool docked);
         void TutorialsEnabledChange(bool enabled);
         void ManifestEffectChange(List<HeatQualitativeConsequence.ManifestEffect> effects);

@@ -20,7 +20,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
         [Inject] private IPlaytestService _playtestService;
 
         /// <summary>The scene of the captain's world that these objects show.</summary>
-        public SkylessScene SkylessScene { get; private set; }
+        private SkylessScene _skylessScene;
 
         private void Start()
         {
@@ -30,7 +30,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.SceneBehaviourS
 
         public void SceneDataHandover(SkylessScene scene)
         {
-            SkylessScene = scene;
+            _skylessScene = scene;
         }
     }
 }
