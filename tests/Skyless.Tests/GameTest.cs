@@ -1,5 +1,7 @@
+using System.Linq;
 using Skyless.Assets.Code.Priderel.Data;
 using Skyless.Assets.Code.Skyless.Game.Container;
+using Skyless.Assets.Code.Skyless.UI.Presenters.TitleScreen;
 using Zenject;
 
 namespace Skyless.Tests
@@ -18,5 +20,9 @@ namespace Skyless.Tests
         }
 
         protected T Get<T>() => Container.Resolve<T>();
+
+        /// <summary>The menu button shown whose label starts with the given text, if any.</summary>
+        protected static MenuButtonPresenter Button(string label) =>
+            UnityEngine.Object.FindObjectsOfType<MenuButtonPresenter>().SingleOrDefault(b => b.ButtonText.StartsWith(label));
     }
 }

@@ -27,9 +27,6 @@ namespace Skyless.Tests
             Host.Step();
         }
 
-        private static MenuButtonPresenter Button(string label) =>
-            Object.FindObjectsOfType<MenuButtonPresenter>().SingleOrDefault(b => b.ButtonText.StartsWith(label));
-
         private static void Click(string label) => Host.Click(Button(label).gameObject);
 
         private static GameObject Selected => EventSystem.current.currentSelectedGameObject;

@@ -52,9 +52,6 @@ namespace Skyless.Tests
             Host.Run(0.1f);
         }
 
-        private static GameObject Button(string label) =>
-            Object.FindObjectsOfType<MenuButtonPresenter>().SingleOrDefault(b => b.ButtonText == label)?.gameObject;
-
         [Fact]
         public void ACaptainSavedInSpaceStartsAtTheStartLocationWithTheWorldAroundThem()
         {
@@ -86,7 +83,7 @@ namespace Skyless.Tests
             var (position, fuel) = (Ship.position, _captain.PercentageThroughFuel);
             Host.Run(1f);
             Assert.Equal((position, fuel, 0f, true), (Ship.position, _captain.PercentageThroughFuel, Time.timeScale, Get<IGameState>().TimeStopped));
-            Host.Click(Button("Resume"));
+            Host.Click(Button("Resume").gameObject);
             Host.Run(0.5f);
             Assert.Equal((1f, false), (Time.timeScale, Get<IGameState>().TimeStopped));
             Assert.True(Ship.position.y > position.y);
@@ -106,7 +103,7 @@ namespace Skyless.Tests
             Host.Click(form.SubmissionSuccessButton.gameObject);
 
             Tap(KeyCode.Escape);
-            Host.Click(Button("Give Feedback (F8)"));
+            Host.Click(Button("Give Feedback (F8)").gameObject);
             Host.Run(0.1f);
             Assert.True(form.MainPanel.activeSelf);
             Tap(KeyCode.Escape);
