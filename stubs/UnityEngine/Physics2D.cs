@@ -39,7 +39,6 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_Velocity;
         [SerializeField] private float m_AngularVelocity;
         [SerializeField] private float m_Mass = 1f;
-        [SerializeField] private float m_Drag;
         [SerializeField] private float m_AngularDrag = 0.05f;
         [SerializeField] private float m_GravityScale = 1f;
         [SerializeField] private bool m_IsKinematic;
@@ -75,7 +74,6 @@ namespace UnityEngine
             if (!m_IsKinematic)
             {
                 m_Velocity += (m_Force / m_Mass + Physics2D.gravity * m_GravityScale) * dt;
-                m_Velocity *= 1f / (1f + dt * m_Drag);
                 m_AngularVelocity *= 1f / (1f + dt * m_AngularDrag);
             }
             m_Force = Vector2.zero;

@@ -2,6 +2,7 @@ using System.Linq;
 using Skyless.Assets.Code.Priderel.Data;
 using Skyless.Assets.Code.Skyless.Game.Container;
 using Skyless.Assets.Code.Skyless.UI.Presenters.TitleScreen;
+using UnityEngine;
 using Zenject;
 
 namespace Skyless.Tests
@@ -20,6 +21,15 @@ namespace Skyless.Tests
         }
 
         protected T Get<T>() => Container.Resolve<T>();
+
+        /// <summary>Presses a key for one frame, then lets a tenth of a second pass.</summary>
+        protected static void Tap(KeyCode key)
+        {
+            Host.PressKey(key);
+            Host.Step();
+            Host.ReleaseKey(key);
+            Host.Run(0.1f);
+        }
 
         /// <summary>The menu button shown whose label starts with the given text, if any.</summary>
         protected static MenuButtonPresenter Button(string label) =>

@@ -44,14 +44,6 @@ namespace Skyless.Tests
 
         private Transform Ship => Get<ILocomotiveService>().PlayerTransform;
 
-        private static void Tap(KeyCode key)
-        {
-            Host.PressKey(key);
-            Host.Step();
-            Host.ReleaseKey(key);
-            Host.Run(0.1f);
-        }
-
         [Fact]
         public void ACaptainSavedInSpaceStartsAtTheStartLocationWithTheWorldAroundThem()
         {
@@ -180,8 +172,18 @@ namespace Skyless.Tests
         public void ASceneOfAnotherRegionIsPlayedInThatRegion()
         {
             Host.IsEditor = true;
-            PlayScene("EleutheriaRelay");
-            Assert.Equal("25d750b5-bb46-409c-8a94-5676bad0df17", Get<ICharacterService>().CurrentCharacter.GeneratedWorld.CurrentRegionId);
+            var scene = PlayScene("EleutheriaRelay");
+            var captain = Get<ICharacterService>().CurrentCharacter;
+            Assert.Equal("25d750b5-bb46-409c-8a94-5676bad0df17", captain.GeneratedWorld.CurrentRegionId);
+            Assert.Equal(scene.StartPosition, Get<ILocomotiveService>().PlayerTransform.position);
+            Host.Run(1f);
+            Assert.Null(captain.AtEvent);
+
+            Tap(KeyCode.Escape);
+            Assert.True(Get<IGameState>().GamePaused.Value && Get<IGameState>().InPauseMenu.Value);
+            Assert.Equal(5, Object.FindObjectsOfType<MenuButtonPresenter>().Count());
+            Tap(KeyCode.Escape);
+            Assert.False(Get<IGameState>().GamePaused.Value || Get<IGameState>().InPauseMenu.Value);
             Assert.Empty(Host.Errors);
         }
 

@@ -19,6 +19,7 @@ using Skyless.Assets.Code.Skyless.Utilities.ExtensionMethods;
 using Skyless.Game.Data;
 using System.Linq;
 using UnityEngine;
+using Zenject;
 using ILogger = Skyless.Assets.Code.Skyless.Utilities.Logging.ILogger;
 using Skyless.Assets.Code.Skyless.Audio.Helpers;
 using Skyless.Assets.Code.Skyless.Audio.Interfaces;
@@ -65,6 +66,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         private readonly IUIDirector _uiDirector;
         private readonly ILogger _logger;
         private readonly ITooltip _tooltip;
+        [Inject] private IPauseMenuController _pauseMenuController;
         private Segment _segment;
 
         public PlaytestService(ICharacterService characterService, ILocomotiveService locomotiveService,
