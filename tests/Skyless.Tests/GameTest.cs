@@ -22,13 +22,13 @@ namespace Skyless.Tests
 
         protected T Get<T>() => Container.Resolve<T>();
 
-        /// <summary>Presses a key for one frame, then lets a tenth of a second pass.</summary>
-        protected static void Tap(KeyCode key)
+        /// <summary>Presses a key for one frame, then lets the given time pass (one more frame by default).</summary>
+        protected static void Press(KeyCode key, float seconds = 1f / 60f)
         {
             Host.PressKey(key);
             Host.Step();
             Host.ReleaseKey(key);
-            Host.Run(0.1f);
+            Host.Run(seconds);
         }
 
         /// <summary>The menu button shown whose label starts with the given text, if any.</summary>

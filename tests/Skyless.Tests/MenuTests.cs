@@ -19,14 +19,6 @@ namespace Skyless.Tests
 {
     public class MenuTests : UITest
     {
-        private static void Press(KeyCode key)
-        {
-            Host.PressKey(key);
-            Host.Step();
-            Host.ReleaseKey(key);
-            Host.Step();
-        }
-
         private static void Click(string label) => Host.Click(Button(label).gameObject);
 
         private static GameObject Selected => EventSystem.current.currentSelectedGameObject;

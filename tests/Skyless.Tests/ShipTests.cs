@@ -58,14 +58,6 @@ namespace Skyless.Tests
                 Host.Step(0.02f);
         }
 
-        protected static void Press(KeyCode key)
-        {
-            Host.PressKey(key);
-            Host.Step();
-            Host.ReleaseKey(key);
-            Host.Step();
-        }
-
         protected int Level(Priderel.Core.Quality quality) => Captain.GetEffectiveQualityLevel(quality);
     }
 

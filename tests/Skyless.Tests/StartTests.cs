@@ -68,7 +68,7 @@ namespace Skyless.Tests
             Host.PressKey(KeyCode.W);
             Host.Run(0.5f);
             Host.ReleaseKey(KeyCode.W);
-            Tap(KeyCode.Escape);
+            Press(KeyCode.Escape, 0.1f);
             Assert.Equal(new[] { "Resume", "Options", "Give Feedback (F8)", "Return To Title Screen", "Quit" },
                 Object.FindObjectsOfType<MenuButtonPresenter>().Select(b => b.ButtonText));
 
@@ -86,7 +86,7 @@ namespace Skyless.Tests
         {
             Start();
             var form = Object.FindObjectOfType<UserReportPresenter>();
-            Tap(KeyCode.F8);
+            Press(KeyCode.F8, 0.1f);
             form.CategoryDropdown.value = 1;
             form.DescriptionInput.text = "The lamp flickers";
             Host.Click(form.SubmitButton.gameObject);
@@ -94,11 +94,11 @@ namespace Skyless.Tests
             Assert.Contains("\"F: The lamp flickers\"", File.ReadAllText(Directory.GetFiles(DataPath + "/UserReports").Single()));
             Host.Click(form.SubmissionSuccessButton.gameObject);
 
-            Tap(KeyCode.Escape);
+            Press(KeyCode.Escape, 0.1f);
             Host.Click(Button("Give Feedback (F8)").gameObject);
             Host.Run(0.1f);
             Assert.True(form.MainPanel.activeSelf);
-            Tap(KeyCode.Escape);
+            Press(KeyCode.Escape, 0.1f);
             Assert.False(form.MainPanel.activeSelf);
             Assert.True(Get<IGameState>().GamePaused.Value && Button("Resume") != null);
             Assert.Single(Directory.GetFiles(DataPath + "/UserReports"));
@@ -179,10 +179,10 @@ namespace Skyless.Tests
             Host.Run(1f);
             Assert.Null(captain.AtEvent);
 
-            Tap(KeyCode.Escape);
+            Press(KeyCode.Escape, 0.1f);
             Assert.True(Get<IGameState>().GamePaused.Value && Get<IGameState>().InPauseMenu.Value);
             Assert.Equal(5, Object.FindObjectsOfType<MenuButtonPresenter>().Count());
-            Tap(KeyCode.Escape);
+            Press(KeyCode.Escape, 0.1f);
             Assert.False(Get<IGameState>().GamePaused.Value || Get<IGameState>().InPauseMenu.Value);
             Assert.Empty(Host.Errors);
         }

@@ -25,13 +25,7 @@ namespace Skyless.Tests
         }
 
         /// <summary>Presses a key for a frame, then runs two more (the screenshots, the report).</summary>
-        private static void Press(KeyCode key)
-        {
-            Host.PressKey(key);
-            Host.Step();
-            Host.ReleaseKey(key);
-            Host.Run(2 / 60f);
-        }
+        private static void Press(KeyCode key) => GameTest.Press(key, 2 / 60f);
 
         private static void Click(Component target) => Host.Click(target.gameObject);
 
