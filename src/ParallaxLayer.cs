@@ -65,6 +65,7 @@ public class ParallaxLayer : MonoBehaviour
         // children look unchanged. Depth 1 would make this zero and the child factor infinite.
         float ParallaxDepth = 1 - Depth;
 
+        float oldScale = transform.localScale.x;
         // If inactive set parallax-depth to be 1
         // If active set it to the parallax value
         if(!active)
@@ -72,13 +73,12 @@ public class ParallaxLayer : MonoBehaviour
         else
             transform.transform.localScale = new Vector3(ParallaxDepth, ParallaxDepth, ParallaxDepth);
 
-        // scale children the opposite way so they're the same size
-        float childScale = 1 / ParallaxDepth;
+        // scale children the opposite way so they're the same size, relative to the layer's
+        // previous scale so a repeated or undone setup does not compound it
+        float childScale = oldScale / ParallaxDepth;
         if(!active)
-            childScale = 1;
+            childScale = oldScale;
 
-        // Child scales are multiplied, not set, so calling Setup twice while active compounds the
-        // child scaling.
         for (int i = 0; i < transform.childCount; i++)
         {
             Vector3 scale = transform.GetChild(i).localScale;

@@ -618,6 +618,8 @@ public class PlayerController : Actor
     {
         StopAudio();
         _interactionPromptDisposable?.Dispose();
+        _updateDisposable?.Dispose();
+        _disposables.ForEach(x => x.Dispose());
     }
 
     public void ResetPlayer()
@@ -1276,7 +1278,10 @@ public class PlayerController : Actor
                 _equipmentService.GetEquippedEngine().ActiveHeatRequired;
             // Seeks the gain clip to match the gauge; for example a charge of 30 out of 60
             // required heat starts playback halfway through the clip.
-            SFXFullSteamGainCharge.time = progress * SFXFullSteamGainCharge.clip.length;
+            if (SFXFullSteamGainCharge != null)
+            {
+                SFXFullSteamGainCharge.time = progress * SFXFullSteamGainCharge.clip.length;
+            }
         }
         else
         {
@@ -1292,7 +1297,10 @@ public class PlayerController : Actor
             // the clip.
             float progress = 1 - _fullSteamChargeHeat /
                 _equipmentService.GetEquippedEngine().ActiveHeatRequired;
-            SFXFullSteamLoseCharge.time = progress * SFXFullSteamLoseCharge.clip.length;
+            if (SFXFullSteamLoseCharge != null)
+            {
+                SFXFullSteamLoseCharge.time = progress * SFXFullSteamLoseCharge.clip.length;
+            }
         }
     }
 
@@ -1848,7 +1856,7 @@ public class PlayerController : Actor
             {
                 CurrentMomentum = PlayerMomentum.Slow;
             }
-            if(ForwardVel > SlowSpeedUpperLimit && _targetSpeed < MediumSpeedUpperLimit && CurrentMomentum != PlayerMomentum.Medium)
+            if(ForwardVel > SlowSpeedUpperLimit && ForwardVel < MediumSpeedUpperLimit && CurrentMomentum != PlayerMomentum.Medium)
             {
                 CurrentMomentum = PlayerMomentum.Medium;
             }

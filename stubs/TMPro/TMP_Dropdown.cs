@@ -51,19 +51,26 @@ namespace TMPro
         public int value
         {
             get => m_Value;
-            set
-            {
-                var v = Math.Max(0, Math.Min(value, m_Options.Count - 1));
-                if (v == m_Value) return;
-                m_Value = v;
-                RefreshShownValue();
-                m_OnValueChanged.Invoke(v);
-            }
+            set => SetValue(value, true);
         }
 
+        /// <summary>Chooses an option without sending onValueChanged.</summary>
+        public void SetValueWithoutNotify(int input) => SetValue(input, false);
+
+        private void SetValue(int value, bool notify)
+        {
+            var v = Math.Max(0, Math.Min(value, m_Options.Count - 1));
+            if (v == m_Value) return;
+            m_Value = v;
+            RefreshShownValue();
+            if (notify) m_OnValueChanged.Invoke(v);
+        }
+
+        /// <summary>Removes every option; the choice goes back to the first.</summary>
         public void ClearOptions()
         {
             m_Options.Clear();
+            m_Value = 0;
             RefreshShownValue();
         }
 

@@ -49,6 +49,13 @@ namespace Skyless.Tests
             var heat = Get<ICharacterService>().CurrentCharacter.Heat / 100f;
             Assert.Equal((false, 0), (bar.WarningSFX.Source.isPlaying, bar.FullRedAnimator.GetInteger("FullRed")));
             Assert.Equal(heat, bar.Bar.fillAmount, 3);
+            var observable = Get<ICharacterObservable>();
+            observable.HeatChange(95);
+            Host.Step();
+            Assert.True(bar.WarningSFX.Source.isPlaying);
+            observable.HeatChange(Get<ICharacterService>().CurrentCharacter.Heat);
+            Host.Run(1f);
+            Assert.False(bar.WarningSFX.Source.isPlaying);
 
             Get<IGameState>().HeatBarHalved.Value = true;
             _hud.OnFullSteamEngageStart(0.3f);
@@ -84,6 +91,9 @@ namespace Skyless.Tests
             notifier.UpdateNumber(0);
             Assert.Equal((false, 1), (view.GetActive(), clicks));
             notifier.UpdateNumber(2);
+            Assert.True(view.GetActive());
+            view.HideNotifierUIObject();
+            view.ShowNotifierUIObject();
             Assert.True(view.GetActive());
         }
 

@@ -44,6 +44,16 @@ namespace Skyless.Tests
             Assert.Equal((1, ""), (preferences.UseGamepad, preferences.ControllerHardwareId));
 
             Choose();
+            PlayerPrefs.SetString("Version", "1.0.9");
+            preferences.VerifyGameVersion("1.3.0", input);
+            Assert.Equal((0, ""), (preferences.UseGamepad, preferences.ControllerHardwareId));
+
+            Choose();
+            PlayerPrefs.SetString("Version", "1.1.9");
+            preferences.VerifyGameVersion("1.3.0", input);
+            Assert.Equal((1, ""), (preferences.UseGamepad, preferences.ControllerHardwareId));
+
+            Choose();
             PlayerPrefs.SetString("Version", "1.1");
             preferences.VerifyGameVersion("1.3.0", input);
             Assert.Equal((1, "pad-7"), (preferences.UseGamepad, preferences.ControllerHardwareId));

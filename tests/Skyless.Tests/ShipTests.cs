@@ -304,6 +304,12 @@ namespace Skyless.Tests
             var layer = Object.FindObjectOfType<ParallaxLayer>();
             Assert.Equal(0.8f, layer.transform.localScale.x, 3);
             Assert.Equal(1f, layer.transform.GetChild(0).lossyScale.x, 3);
+            ParallaxLayer.SetActive(false);
+            Assert.Equal(1f, layer.transform.localScale.x);
+            Assert.Equal(1f, layer.transform.GetChild(0).localScale.x, 3);
+            ParallaxLayer.SetActive(true);
+            ParallaxLayer.SetActive(true);
+            Assert.Equal(1f, layer.transform.GetChild(0).lossyScale.x, 3);
 
             Ship.transform.position = new Vector3(100f, 50f, 0f);
             Host.Step();

@@ -126,6 +126,18 @@ namespace Skyless.Tests
             Assert.Equal((0.5f, true, true, false), (Time.timeScale, _state.GamePaused.Value, _state.GamepadActive.Value, _form.MainPanel.activeSelf));
             Press(KeyCode.F8);
             Assert.True(_form.MainPanel.activeSelf);
+
+            // Closed before its report is made, the form opens again.
+            Click(_form.CloseButton);
+            Host.PressKey(KeyCode.F8);
+            Host.Step();
+            Host.ReleaseKey(KeyCode.F8);
+            Host.Step();
+            Assert.False(_form.SubmitButton.interactable);
+            Click(_form.CloseButton);
+            Host.Run(0.1f);
+            Press(KeyCode.F8);
+            Assert.True(_form.MainPanel.activeSelf);
         }
 
         [Fact]

@@ -320,10 +320,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
                     }
                     else
                     {
-                        // The final group stops one short of the end, so the last character is
-                        // dropped; this suits text ending in a newline and cuts a letter
-                        // otherwise.
-                        lastBreak = data.Length - 1;
+                        // The final group stops before a closing newline, or at the end of the
+                        // text when there is none.
+                        lastBreak = data[data.Length - 1] == '\n' ? data.Length - 1 : data.Length;
                     }
 
                     var group = string.Empty;

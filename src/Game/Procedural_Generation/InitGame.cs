@@ -88,10 +88,6 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
 			// Binds a single trigger that disposes achievement observables when returning to the
 			// title screen.
 			_gameState.ReturningToTitleScreen.BindSingleTrigger(() => { _achievementService.DisposeOfObserveables(); });
-			
-			// Set after ContinueStartup, so the world manager was initialised with the previous
-			// EnteringTutorial value.
-			_gameState.EnteringTutorial = _characterService.CurrentCharacter.HasQualityAtExactLevel(_wellKnownQualityProvider.InTutorial(), 1);
 		}
 
 		private void CheckForCharacter()
@@ -112,6 +108,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
 
 		private void ContinueStartup()
 		{
+			_gameState.EnteringTutorial = _characterService.CurrentCharacter.HasQualityAtExactLevel(_wellKnownQualityProvider.InTutorial(), 1);
 			_worldManager.Initialise(_gameState.EnteringTutorial);
 			ExecuteOnLoad();
 		}

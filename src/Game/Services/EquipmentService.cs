@@ -322,9 +322,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 }
             }
 
-            // Moves the kept small weapons into the LargeWeapon slots. This happens only after the
-            // LargeWeapon pass has already run.
-            if (cat==Category.SmallWeapon)
+            // Moves the kept small weapons into the LargeWeapon slots when SmallWeapon slots were
+            // turned off. This happens only after the LargeWeapon pass has already run.
+            if (cat==Category.SmallWeapon && diff!=0)
             {
                 ReEquipSmallWeapons(true);
             }

@@ -90,19 +90,18 @@ namespace Skyless.Assets.Code.Skyless.Game.Services {
         private bool RequiresInputBindingReset(string gameVersion)
         {
             var versionNumbers = gameVersion.Split('.');
-            // Each part is compared separately rather than as a whole version: 1.1.8 matches, but
-            // 0.2.0 does not, because 2 is above 1. int.Parse throws if a part is not numeric, and
-            // fewer than three parts never matches.
-            if (versionNumbers.Length >= 3 && int.Parse(versionNumbers[2]) <= 8 && int.Parse(versionNumbers[1]) <= 1 && int.Parse(versionNumbers[0]) <= 1) return true;
+            // The first three parts are compared as a whole version: 1.1.8, 1.0.9 and 0.2.0 match,
+            // 1.1.9 does not. int.Parse throws if a part is not numeric, and fewer than three parts
+            // never matches.
+            if (versionNumbers.Length >= 3 && new System.Version(int.Parse(versionNumbers[0]), int.Parse(versionNumbers[1]), int.Parse(versionNumbers[2])) <= new System.Version(1, 1, 8)) return true;
             return false;
         }
 
         private bool RequiresControllerBindingReset(string gameVersion)
         {
             var versionNumbers = gameVersion.Split('.');
-            // Uses the same per-part rule with limits 1, 2 and 4: for example, 1.2.3 matches and
-            // 1.3.0 does not.
-            if (versionNumbers.Length >= 3 && int.Parse(versionNumbers[2]) <= 4 && int.Parse(versionNumbers[1]) <= 2 && int.Parse(versionNumbers[0]) <= 1) return true;
+            // Uses the same rule up to 1.2.4: for example, 1.1.9 and 1.2.3 match and 1.3.0 does not.
+            if (versionNumbers.Length >= 3 && new System.Version(int.Parse(versionNumbers[0]), int.Parse(versionNumbers[1]), int.Parse(versionNumbers[2])) <= new System.Version(1, 2, 4)) return true;
             return false;
         }
         

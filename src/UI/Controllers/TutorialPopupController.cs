@@ -93,7 +93,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 }));
                 // On switching input device the footer buttons and gamepad hint roots are swapped;
                 // the current value is applied at once because the binding fires only on change.
-                _gameState.GamepadActive.BindTriggers(() => GamepadUpdate(true),() =>GamepadUpdate(false));
+                _disposable.AddRange(_gameState.GamepadActive.BindTriggersReturnDisposables(() => GamepadUpdate(true),() =>GamepadUpdate(false)));
                 GamepadUpdate(_gameState.GamepadActive.Value);
             }
             else
@@ -107,8 +107,8 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             if (_presenter != null)
             {
                 _presenter.Footer.gameObject.SetActive(!active);
-                _presenter.GPFocusedRoot.SetActive(false);
-                _presenter.GPUnfocusedRoot.SetActive(active);
+                _presenter.GPFocusedRoot.SetActive(active && _gameState.FocusedOnTutorial);
+                _presenter.GPUnfocusedRoot.SetActive(active && !_gameState.FocusedOnTutorial);
                 // Switching to mouse/keyboard while focused first releases focus so the stored
                 // selection is restored.
                 if (!active && _gameState.FocusedOnTutorial)

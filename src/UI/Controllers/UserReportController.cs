@@ -216,6 +216,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             }
             UnityUserReporting.CurrentClient.CreateUserReport((UserReport newReport) =>
             {
+                // A report made after the form was closed leaves it closed.
+                if (_state != State.GeneratingReport)
+                {
+                    return;
+                }
                 _report = newReport;
                 _state = State.Open;
                 if (_presenter != null && _presenter.SubmitButton != null)
@@ -325,15 +330,14 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 }
 
                 string currentSaveData = _characterRepository.GenerateRawSaveData(_characterService.CurrentCharacter);
-                // ASCII encoding replaces any non-ASCII character in the save data with '?'.
-                var currentSaveDataAsBytes = Encoding.ASCII.GetBytes(currentSaveData);
+                var currentSaveDataAsBytes = Encoding.UTF8.GetBytes(currentSaveData);
                 var currentSaveFilename = "current_state.json";
                 _report.Attachments.Add(new UserReportAttachment(currentSaveFilename, currentSaveFilename, "application/json", currentSaveDataAsBytes));
             }
 
             var logFileName = "output_log.txt";
             var logPath = Application.persistentDataPath + "/" + logFileName;
-            AddReportAttachment(logFileName, logPath, "application/json");
+            AddReportAttachment(logFileName, logPath, "text/plain");
         }
 
         /// <summary>

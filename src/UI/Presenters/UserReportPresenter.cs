@@ -311,8 +311,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters
                 options.Add(justTitle ? Categories[i].Title : Categories[i].Description);
             }
 
+            // Clearing the options resets the choice to the first, so the chosen one is put back.
+            int chosen = CategoryDropdown.value;
             CategoryDropdown.ClearOptions();
             CategoryDropdown.AddOptions(options);
+            CategoryDropdown.SetValueWithoutNotify(chosen);
 
             if (_dropdownOpen)
             {
