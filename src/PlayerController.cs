@@ -409,11 +409,10 @@ public class PlayerController : Actor
     /// </summary>
     private void SetupAmbientMessageObserveable()
     {
-        IWellKnownQualityProvider p = _wellKnownQualityProvider;
         // Seeds the previous levels from the current character so the first change is compared
         // against real values, not zero.
-        _previousTerrorLevel = _characterService.CurrentCharacter.GetEffectiveQualityLevel(p.Terror());
-        _previousDiningWithDeadLevel = _characterService.CurrentCharacter.GetEffectiveQualityLevel(p.DiningWithTheDead());
+        _previousTerrorLevel = _characterService.CurrentCharacter.GetEffectiveQualityLevel(_wellKnownQualityProvider.Terror());
+        _previousDiningWithDeadLevel = _characterService.CurrentCharacter.GetEffectiveQualityLevel(_wellKnownQualityProvider.DiningWithTheDead());
 
         _disposables.Add(_charOb.ObserveQualityChange(_wellKnownQualityProvider.Fuel(),
             x => CheckObservedQuality(AmbientObservedQualities.Fuel, x.EffectiveLevel)));
@@ -445,12 +444,12 @@ public class PlayerController : Actor
     public void CheckForIneligibleEquipment(CharacterQPossession characterQPossession)
     {
         //Get the previous amount of ineligible equipment and the current amount.
-        int cDiff = _characterService.CurrentCharacter.IneligibleThings.Count;
-        int mDiff = _characterService.CurrentCharacter.GetEffectiveQualityLevel(_wellKnownQualityProvider.MechanicalProblems());
+        int ineligibleCount = _characterService.CurrentCharacter.IneligibleThings.Count;
+        int mechanicalProblemsLevel = _characterService.CurrentCharacter.GetEffectiveQualityLevel(_wellKnownQualityProvider.MechanicalProblems());
 
-        if (mDiff != cDiff)
+        if (mechanicalProblemsLevel != ineligibleCount)
         {
-            _characterService.CurrentCharacter.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.MechanicalProblems(), cDiff);
+            _characterService.CurrentCharacter.AcquireQualityAtExplicitLevel(_wellKnownQualityProvider.MechanicalProblems(), ineligibleCount);
         }
 
     }
@@ -470,7 +469,7 @@ public class PlayerController : Actor
             .Where(x => x.Category != Category.Engine).ToList();
         if (ineligibleEquipment.Any())
         {
-            AlertPlayerToIneligibleEquipment(ineligibleEquipment.ToList());
+            AlertPlayerToIneligibleEquipment(ineligibleEquipment);
         }
     }
 
@@ -542,8 +541,7 @@ public class PlayerController : Actor
     private bool AreEngineRequirementsMet()
     {
         Engine engine = _equipmentService.GetEquippedEngine();
-        var amOpen = engine.OpenFor(_characterService.CurrentCharacter);
-        return amOpen && !_gameState.HeatBarHalved.Value;
+        return engine.OpenFor(_characterService.CurrentCharacter) && !_gameState.HeatBarHalved.Value;
     }
 
     /// <summary>
@@ -553,8 +551,7 @@ public class PlayerController : Actor
     /// </summary>
     private void CheckEngineRequirements()
     {
-        var amOpen = AreEngineRequirementsMet();
-        if (amOpen)
+        if (AreEngineRequirementsMet())
         {
             if (_engineState == EngineState.Inactive)
             {
@@ -1098,16 +1095,16 @@ public class PlayerController : Actor
             {
                 if (_engineState == EngineState.ActiveBoost)
                 {
-                    if (controlVelocity.Velocity < -0.25f)
+                    if (controlVelocity.Velocity < -Deadzone)
                     {
                         ChargeEngineActiveBoostDisengagement(engine);
                     }
                 }
-                else if (controlVelocity.Velocity < Deadzone && controlVelocity.Velocity > -0.25f && !_cruiseControlEnabled)
+                else if (controlVelocity.Velocity < Deadzone && controlVelocity.Velocity > -Deadzone && !_cruiseControlEnabled)
                 {
                     _targetSpeed = 0;
                 }
-                else if (controlVelocity.Velocity < -0.25f)
+                else if (controlVelocity.Velocity < -Deadzone)
                 {
                     _targetSpeed = -BackwardThrust;
                     _cruiseControlEnabled = false;
@@ -1122,12 +1119,12 @@ public class PlayerController : Actor
             if (controlVelocity.Option == ControlOption.Horizontal)
             {
                 // The same neutral band applies to steering, leaving the turn thruster at zero
-                // between -0.25 and Deadzone.
-                if (controlVelocity.Velocity < Deadzone && controlVelocity.Velocity > -0.25f)
+                // between -Deadzone and Deadzone.
+                if (controlVelocity.Velocity < Deadzone && controlVelocity.Velocity > -Deadzone)
                 {
                     _angularThruster = 0;
                 }
-                else if (controlVelocity.Velocity < -0.25f)
+                else if (controlVelocity.Velocity < -Deadzone)
                 {
                     _angularThruster = -1;
                 }
@@ -1590,11 +1587,11 @@ public class PlayerController : Actor
             {
                 if (region.WorldRegion != WorldRegion.BlueKingdom)
                 {
-                    outOfBoundsMessage = _onScreenMessageService.Display(new List<string> {LeavingRegionStrings[(_random.RandomInt(LeavingRegionStrings.Length))] });
+                    outOfBoundsMessage = _onScreenMessageService.Display(new List<string> {LeavingRegionStrings[_random.RandomInt(LeavingRegionStrings.Length)] });
                 }
                 else
                 {
-                    outOfBoundsMessage = _onScreenMessageService.Display(new List<string> { LeavingRegionStringsBK[(_random.RandomInt(LeavingRegionStringsBK.Length))] });
+                    outOfBoundsMessage = _onScreenMessageService.Display(new List<string> { LeavingRegionStringsBK[_random.RandomInt(LeavingRegionStringsBK.Length)] });
                 }
             }
         }
@@ -1668,9 +1665,7 @@ public class PlayerController : Actor
         var maxHull = _characterService.CurrentCharacter.GetEffectiveQualityLevel(_wellKnownQualityProvider.MaxHull());
         // Integer division rounds down, for example 7 hull out of 9 gives 77; a MaxHull of zero
         // would throw.
-        var fullPrc = currentHull * 100 / maxHull;
-
-        return fullPrc;
+        return currentHull * 100 / maxHull;
     }
 
     public virtual void FixedUpdate()
@@ -1817,24 +1812,24 @@ public class PlayerController : Actor
                 lat = -1;
             if (_playerAnimationManager != null)
             {
-                float seg = 0;
+                float chargeFraction = 0;
                 Engine engine = _equipmentService.GetEquippedEngine();
                 if (engine.ActiveHeatRequired > 0f)
                 {
-                    seg = _fullSteamChargeHeat / engine.ActiveHeatRequired;
+                    chargeFraction = _fullSteamChargeHeat / engine.ActiveHeatRequired;
                 }
-                _hudController.SetFullSteamChargePercentage(seg);
+                _hudController.SetFullSteamChargePercentage(chargeFraction);
                 if (_engineState == EngineState.ActiveBoost)
                 {
-                    seg = 1 - seg;
+                    chargeFraction = 1 - chargeFraction;
                 }
                 if (_dockingState == DockingState.Docking)
                 {
-                    _playerAnimationManager.SetDockingAnim(seg);
+                    _playerAnimationManager.SetDockingAnim(chargeFraction);
                 }
                 else if (_dockingState == DockingState.Docked)
                 {
-                    _playerAnimationManager.SetProperties(0f, 0, 0, seg);
+                    _playerAnimationManager.SetProperties(0f, 0, 0, chargeFraction);
                 }
                 else if (_dockingState != DockingState.Undocking)
                 {
@@ -1842,7 +1837,7 @@ public class PlayerController : Actor
                         _angularThruster,
                         _targetSpeed / MaxSpeed,
                         lat,
-                        seg);
+                        chargeFraction);
                 }
             }
 
@@ -1884,7 +1879,7 @@ public class PlayerController : Actor
             return;
         }
 
-        Armament firingWeapon = _instantiator.Instantiate<Armament>(parent.transform, equipment.GameObject);
+        Armament firingWeapon = _instantiator.Instantiate<Armament>(parent, equipment.GameObject);
         if (primary)
         {
             PrimaryWeapon = firingWeapon;
@@ -1900,8 +1895,7 @@ public class PlayerController : Actor
     /// </summary>
     private void ClearCurrentWeapon(Transform weapon)
     {
-        int amountOfWeaponChildren = weapon.childCount;
-        if (amountOfWeaponChildren > 0)
+        if (weapon.childCount > 0)
         {
             List<GameObject> toBeDestroyed = weapon.Cast<Transform>().Select(child => child.gameObject).ToList();
             
@@ -2095,8 +2089,7 @@ public class PlayerController : Actor
             _warpCoroutine = null;
         }
 
-        var portName = WarpPortName;
-        _warpCoroutine = StartCoroutine(WarpToPort(portName));
+        _warpCoroutine = StartCoroutine(WarpToPort(WarpPortName));
     }
 
     private IEnumerator WarpToPort(string portName)
@@ -2186,26 +2179,26 @@ public class PlayerController : Actor
                 foreach (var segment in region.SegmentList())
                 {
                     //Get the 'primary' landmark data, i.e. the port that doesn't tell us it's the one to transfer us.
-                    var landmarkData = _worldDataRepository.GetScene(segment.SkylessScene).LandmarkDatas
+                    var majorPortLandmark = _worldDataRepository.GetScene(segment.SkylessScene).LandmarkDatas
                         .FirstOrDefault(x => x.MajorPort);
                     //Get the landmark data that takes us to the region we were previously in.
-                    var fromRegion = _worldDataRepository.GetScene(segment.SkylessScene).LandmarkDatas
+                    var returnLandmark = _worldDataRepository.GetScene(segment.SkylessScene).LandmarkDatas
                         .FirstOrDefault(x => x.WarpTo == currentRegion);
                     
-                    if (fromRegion != null)
+                    if (returnLandmark != null)
                     {
                         found = true;
                         newSegment = segment;
                         // Landing spot is the region centre plus the landmark offset rotated by
                         // the segment's rotation.
-                        position = _worldDataRepository.GetRegion(region).Position + (Vector2)(Quaternion.Euler(0f, 0f, segment.GetRotation()) * (Vector3)fromRegion.LocalPosition);
+                        position = _worldDataRepository.GetRegion(region).Position + (Vector2)(Quaternion.Euler(0f, 0f, segment.GetRotation()) * (Vector3)returnLandmark.LocalPosition);
                         break;
                     }
-                    else if (landmarkData != null && !found)
+                    else if (majorPortLandmark != null && !found)
                     {
                         //Found a port! Our search continues...
                         newSegment = segment;
-                        position = _worldDataRepository.GetRegion(region).Position + (Vector2)(Quaternion.Euler(0f, 0f, segment.GetRotation()) * (Vector3)landmarkData.LocalPosition);
+                        position = _worldDataRepository.GetRegion(region).Position + (Vector2)(Quaternion.Euler(0f, 0f, segment.GetRotation()) * (Vector3)majorPortLandmark.LocalPosition);
                     }
                 }
             }
