@@ -162,8 +162,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
 				_gameState.ReturningFromFirstTimeCharacterCreation = false; //return to normal game
 
 				_gameState.IsDocked.Value = false; // old way of loading, we're in space!
-				var entranceVector = _gameState.CharacterCreationEntrance;
-				_locomotiveService.CreateLocomotive(entranceVector, 0f);
+				_locomotiveService.CreateLocomotive(_gameState.CharacterCreationEntrance, 0f);
 				_chartController.Initialise();
 				_storyletController.CheckForStartingEvent();
 				_footerController.DisplayFooter();
@@ -171,8 +170,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
 			else
 			{
 				_gameState.IsDocked.Value = false; // old way of loading, we're in space!
-				BetterVector3 position = _config.PlayerStartLocation;
-				_locomotiveService.CreateLocomotive(position, 0f);
+				_locomotiveService.CreateLocomotive(_config.PlayerStartLocation, 0f);
 				_chartController.Initialise();
 				_storyletController.CheckForStartingEvent();
 				_footerController.DisplayFooter();

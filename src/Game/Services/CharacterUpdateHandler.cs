@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Priderel.Core;
+using Priderel.Core.Provider;
 using Priderel.Core.QAssoc;
 using Skyless.Assets.Code.Skyless.Game.Config;
 using Skyless.Assets.Code.Skyless.Game.Data;
@@ -18,10 +19,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public const float FCDivideValue = 10.0f;
         private readonly ICharacterObservable _characterObservable;
         private ICharacterService _characterService;
-        private readonly global::Priderel.Core.Provider.IWellKnownQualityProvider _wellKnownQualityProvider;
+        private readonly IWellKnownQualityProvider _wellKnownQualityProvider;
         private readonly ITime _time;
         private readonly IGameState _gameState;
-        private readonly global::Skyless.Assets.Code.Skyless.Game.Config.IConfiguration _config;
+        private readonly IConfiguration _config;
         private IEquipmentService _equipmentService;
         private List<IDisposable> _disposables;
         int _terrorState;
@@ -31,7 +32,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         private float _haloSuppliesModifier = 1f;
         float ICharacterUpdateHandler.HaloSuppliesMultiplier => _haloSuppliesModifier;
 
-        public CharacterUpdateHandler(ICharacterObservable characterObservable, global::Priderel.Core.Provider.IWellKnownQualityProvider wellKnownQualityProvider, ITime time, IGameState gameState, global::Skyless.Assets.Code.Skyless.Game.Config.IConfiguration config)
+        public CharacterUpdateHandler(ICharacterObservable characterObservable, IWellKnownQualityProvider wellKnownQualityProvider, ITime time, IGameState gameState, IConfiguration config)
         {
             _characterObservable = characterObservable;
             _wellKnownQualityProvider = wellKnownQualityProvider;
@@ -88,7 +89,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 // Fuel efficiency is 250 divided by weight. Example: weight 50 gives 5 and weight
                 // 500 gives 0.5. A weight of zero or less is returned unchanged, so it becomes 0
                 // or negative.
-                weightFloat = (float)250/weightFloat;
+                weightFloat = 250/weightFloat;
             }
             return weightFloat;
         }

@@ -53,19 +53,19 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             _disposable=_charOb.WhenEquipThing.Subscribe(x => SomethingEquipped(x));
         }
 
-        private void SomethingEquipped(Quality x)
+        private void SomethingEquipped(Quality quality)
         {
-            if (x.Category.IsEquipmentCategory())
+            if (quality.Category.IsEquipmentCategory())
             {
                 // Uses the first slot of that category, whether or not it is active.
-                ForceTryEquip(_characterService.CurrentCharacter.Slots.FirstOrDefault(y => y.Category == x.Category),
-                    _equipmentLibrary.GetByQualityId(x.Id));
+                ForceTryEquip(_characterService.CurrentCharacter.Slots.FirstOrDefault(y => y.Category == quality.Category),
+                    _equipmentLibrary.GetByQualityId(quality.Id));
             }
         }
 
         public IEnumerable<Slot> GetSlots()
         {
-            var l = new List<Slot>()
+            return new List<Slot>()
             {
                 new Slot(){Category = Category.LargeWeapon,Type = SlotType.Primary},
                 new Slot(){Category = Category.SmallWeapon,Type = SlotType.Primary},
@@ -83,7 +83,6 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 new Slot(){Category = Category.Scout,Type = SlotType.Primary},
                 new Slot(){Category = Category.Engine,Type = SlotType.Primary},
             };
-            return l;
         }
 
         public void VerifyCharacterSlots()
@@ -93,10 +92,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             // Companion slot is left untouched.
             if (_characterService.CurrentCharacter.Slots.Count < GetSlots().Count() || _characterService.CurrentCharacter.Slots.Any(x=> x.Category==Category.Companion))
             {
-                var slotToVerify = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.LargeWeapon);
-                if (slotToVerify.Count() < 2)
+                var largeWeaponSlots = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.LargeWeapon);
+                if (largeWeaponSlots.Count() < 2)
                 {
-                    if (slotToVerify.Any()==false)
+                    if (largeWeaponSlots.Any()==false)
                     {
                         _characterService.CurrentCharacter.Slots.Add(new Slot()
                             {Category = Category.LargeWeapon, Type = SlotType.Primary});
@@ -105,22 +104,22 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                     }
                     else
                     {
-                        var possibleSecondary =
+                        var existingSlot =
                             _characterService.CurrentCharacter.Slots.FirstOrDefault(x =>
                                 x.Category == Category.LargeWeapon);
                         // Adds the one weapon slot type that is missing. If the only LargeWeapon
                         // slot is Secondary, the new one is Primary, and the reverse.
-                        var secondaryType = possibleSecondary.Type == SlotType.Primary
+                        var missingType = existingSlot.Type == SlotType.Primary
                             ? SlotType.Secondary
                             : SlotType.Primary;
                         _characterService.CurrentCharacter.Slots.Add(new Slot()
-                            {Category = Category.LargeWeapon, Type = secondaryType});
+                            {Category = Category.LargeWeapon, Type = missingType});
                     }
                 }
-                var slotToVerif2 = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.SmallWeapon);
-                if (slotToVerif2.Count() < 2)
+                var smallWeaponSlots = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.SmallWeapon);
+                if (smallWeaponSlots.Count() < 2)
                 {
-                    if (slotToVerif2.Any()==false)
+                    if (smallWeaponSlots.Any()==false)
                     {
                         _characterService.CurrentCharacter.Slots.Add(new Slot()
                             {Category = Category.SmallWeapon, Type = SlotType.Primary});
@@ -129,40 +128,40 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                     }
                     else
                     {
-                        var possibleSecondary =
+                        var existingSlot =
                             _characterService.CurrentCharacter.Slots.FirstOrDefault(x =>
                                 x.Category == Category.SmallWeapon);
-                        var secondaryType = possibleSecondary.Type == SlotType.Primary
+                        var missingType = existingSlot.Type == SlotType.Primary
                             ? SlotType.Secondary
                             : SlotType.Primary;
                         _characterService.CurrentCharacter.Slots.Add(new Slot()
-                            {Category = Category.SmallWeapon, Type = secondaryType});
+                            {Category = Category.SmallWeapon, Type = missingType});
                     }
 
                 }
-                var slotToVerif3 = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.Scout);
+                var scoutSlots = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.Scout);
                 // The number missing is worked out once, before anything is added. If the slot
                 // already exists it comes to zero or less, so nothing is added.
-                for (int i = 0, missing = 1 - slotToVerif3.Count(); i < missing; i++)
+                for (int i = 0, missing = 1 - scoutSlots.Count(); i < missing; i++)
                 {
                     _characterService.CurrentCharacter.Slots.Add(new Slot()
                             {Category = Category.Scout, Type = SlotType.Primary});
                 }
 
-                var slotToVerif4 = _characterService.CurrentCharacter.Slots.FirstOrDefault(x => x.Category == Category.Companion);
+                var companionSlot = _characterService.CurrentCharacter.Slots.FirstOrDefault(x => x.Category == Category.Companion);
            
 
                 // A leftover Companion slot is emptied and then deleted. Any owned Scout item not
                 // already in a slot is then put into the Scout slot. Both TryUnequip and TryEquip
                 // refuse unless the game is docked.
-                if (slotToVerif4 != null)
+                if (companionSlot != null)
                 {
                     TryUnequip(_characterService.CurrentCharacter.Slots.FirstOrDefault(x => x.Category==Category.Companion));
                     // Looked up again after the unequip so that the slot removed is the one now in
                     // the list.
-                    slotToVerif4 =
+                    companionSlot =
                         _characterService.CurrentCharacter.Slots.FirstOrDefault(x => x.Category == Category.Companion);
-                    _characterService.CurrentCharacter.Slots.Remove(slotToVerif4);
+                    _characterService.CurrentCharacter.Slots.Remove(companionSlot);
                     var unslotted = GetUnslottedEquipment(_characterService.CurrentCharacter);
                     var newScout = unslotted.FirstOrDefault(x => x.AssociatedQuality.Category == Category.Scout);
                     if (newScout!=null)
@@ -172,28 +171,28 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 }
 
 
-                var slotToVerif5 = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.Auxiliary);
+                var auxiliarySlots = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.Auxiliary);
                 // Pads Auxiliary up to three slots. For example, one Auxiliary slot gives 3 - 1 =
                 // 2 new slots.
-                for (int i = 0, missing = 3 - slotToVerif5.Count(); i < missing; i++)
+                for (int i = 0, missing = 3 - auxiliarySlots.Count(); i < missing; i++)
                 {
                     _characterService.CurrentCharacter.Slots.Add(new Slot()
                             {Category = Category.Auxiliary, Type = SlotType.Primary});
                 }
-                var slotToVerif6 = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.Bridge);
-                for (int i = 0, missing = 3 - slotToVerif6.Count(); i < missing; i++)
+                var bridgeSlots = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.Bridge);
+                for (int i = 0, missing = 3 - bridgeSlots.Count(); i < missing; i++)
                 {
                     _characterService.CurrentCharacter.Slots.Add(new Slot()
                             {Category = Category.Bridge, Type = SlotType.Primary});
                 }
-                var slotToVerif7 = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.Plating);
-                for (int i = 0, missing = 3 - slotToVerif7.Count(); i < missing; i++)
+                var platingSlots = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.Plating);
+                for (int i = 0, missing = 3 - platingSlots.Count(); i < missing; i++)
                 {
                     _characterService.CurrentCharacter.Slots.Add(new Slot()
                             {Category = Category.Plating, Type = SlotType.Primary});
                 }
-                var slotToVerif8 = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.Engine);
-                for (int i = 0, missing = 1 - slotToVerif8.Count(); i < missing; i++)
+                var engineSlots = _characterService.CurrentCharacter.Slots.Where(x => x.Category == Category.Engine);
+                for (int i = 0, missing = 1 - engineSlots.Count(); i < missing; i++)
                 {
                     _characterService.CurrentCharacter.Slots.Add(new Slot()
                             {Category = Category.Engine, Type = SlotType.Primary});
@@ -207,13 +206,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         /// </summary>
         private void RemoveSlot(Category cat)
         {
-            List<Slot> slotToVerify = _characterService.CurrentCharacter.Slots.Where(x => x.Category == cat).ToList();
-            int firstCount = slotToVerify.Count;
+            List<Slot> categorySlots = _characterService.CurrentCharacter.Slots.Where(x => x.Category == cat).ToList();
+            int firstCount = categorySlots.Count;
             // The ship's slot count for this category comes from the equipped locomotive quality.
             int shipSlots = _playerShipService.ReturnSlotCategoryCount(_characterService.GetEquippedQuality(_wellKnownQualityProvider.CurrentLocomotive()).QualityId,cat);
             // Extra slots to disable. For example, 3 Plating slots on a ship with 1 gives 3 - 1 =
             // 2, so the last two are turned off.
-            int diff = (slotToVerify.Count - shipSlots);
+            int diff = (categorySlots.Count - shipSlots);
             // A ship with none of this category disables every slot in it.
             if (shipSlots == 0)
             {
@@ -225,7 +224,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             // can be re-equipped later.
             if (shipSlots==2 && cat==Category.LargeWeapon)
             {
-                foreach (Slot sl in slotToVerify)
+                foreach (Slot sl in categorySlots)
                 {
                     if (sl.EquippedItem!=null)
                     {
@@ -243,10 +242,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 {
                     if (cat == Category.SmallWeapon)
                     { 
-                        slotToVerify.FirstOrDefault(x => x.Type == SlotType.Primary).Active = false;
-                        if (slotToVerify[0].EquippedItem != null)
+                        categorySlots.FirstOrDefault(x => x.Type == SlotType.Primary).Active = false;
+                        if (categorySlots[0].EquippedItem != null)
                         {
-                            TryUnequip(slotToVerify[0]);
+                            TryUnequip(categorySlots[0]);
                         }
 
                         // The small weapon that was in a Primary slot before this pass is moved
@@ -260,10 +259,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
                     if (cat == Category.LargeWeapon)
                     {
-                        slotToVerify.FirstOrDefault(x => x.Type == SlotType.Secondary).Active = false;
-                        if (slotToVerify[1].EquippedItem != null)
+                        categorySlots.FirstOrDefault(x => x.Type == SlotType.Secondary).Active = false;
+                        if (categorySlots[1].EquippedItem != null)
                         {
-                            TryUnequip(slotToVerify[1]);
+                            TryUnequip(categorySlots[1]);
                         }
                     }
                    
@@ -280,14 +279,14 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             {
                 if (diff == 2)
                 {
-                    if (slotToVerify[0].EquippedItem != null)
+                    if (categorySlots[0].EquippedItem != null)
                     {
-                        _twoSmallWep.Add(slotToVerify[0].EquippedItem);
+                        _twoSmallWep.Add(categorySlots[0].EquippedItem);
                     }
 
-                    if (slotToVerify[1].EquippedItem != null)
+                    if (categorySlots[1].EquippedItem != null)
                     {
-                        _twoSmallWep.Add(slotToVerify[1].EquippedItem);
+                        _twoSmallWep.Add(categorySlots[1].EquippedItem);
                     }
                 }
             }
@@ -298,14 +297,14 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             {
                 if (diff == 2)
                 {
-                    if (slotToVerify[0].EquippedItem != null && slotToVerify[0].EquippedItem.AssociatedQuality.Category==Category.SmallWeapon)
+                    if (categorySlots[0].EquippedItem != null && categorySlots[0].EquippedItem.AssociatedQuality.Category==Category.SmallWeapon)
                     {
-                        _twoSmallWep.Add(slotToVerify[0].EquippedItem);
+                        _twoSmallWep.Add(categorySlots[0].EquippedItem);
                     }
 
-                    if (slotToVerify[1].EquippedItem != null && slotToVerify[1].EquippedItem.AssociatedQuality.Category==Category.SmallWeapon)
+                    if (categorySlots[1].EquippedItem != null && categorySlots[1].EquippedItem.AssociatedQuality.Category==Category.SmallWeapon)
                     {
-                        _twoSmallWep.Add(slotToVerify[1].EquippedItem);
+                        _twoSmallWep.Add(categorySlots[1].EquippedItem);
                     }
                 }
             }
@@ -314,11 +313,11 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             // diff 2 this is index 2 and then index 1.
             for (int i = 0; i < diff; i++)
             {
-                int index = slotToVerify.Count - 1 - i;
-                slotToVerify[index].Active = false;
-                if (slotToVerify[index].EquippedItem!=null)
+                int index = categorySlots.Count - 1 - i;
+                categorySlots[index].Active = false;
+                if (categorySlots[index].EquippedItem!=null)
                 {
-                    TryUnequip(slotToVerify[index]);
+                    TryUnequip(categorySlots[index]);
                 }
             }
 
@@ -398,15 +397,15 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         public bool ScoutEquipped()
         {
             // Expects a Scout slot among the available slots.
-            var t=_characterService.CurrentCharacter.AvailableSlots.FirstOrDefault(x => x.Category == Category.Scout);
-            return !(t.EquippedItem == null);
+            var scoutSlot=_characterService.CurrentCharacter.AvailableSlots.FirstOrDefault(x => x.Category == Category.Scout);
+            return scoutSlot.EquippedItem != null;
         }
 
         public Engine GetEquippedEngine()
         {
             // Returns null when the engine slot is empty or holds something that is not an Engine.
-            var t=_characterService.CurrentCharacter.AvailableSlots.FirstOrDefault(x => x.Category == Category.Engine);
-            return t.EquippedItem as Engine;
+            var engineSlot=_characterService.CurrentCharacter.AvailableSlots.FirstOrDefault(x => x.Category == Category.Engine);
+            return engineSlot.EquippedItem as Engine;
         }
         
         public bool IsSlotCategory(Category cat)
@@ -425,15 +424,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         {
             // Counts available slots whose item carries this quality id. For example, two slots
             // holding the same gun give 2.
-            var thingsWithId= character.AvailableSlots.Where(x => x.EquippedItem != null)
+            return character.AvailableSlots.Where(x => x.EquippedItem != null)
                 .Where(x => x.EquippedItem.AssociatedQuality.Id == id).Count();
-            return thingsWithId;
         }
 
         public IEnumerable<IEquipment> ReturnAllOwnedEquipment(SkylessCharacter character)
         {
-            var equipment= _equipmentLibrary.Equipment.Where(x => character.HasQualityAtAll(x.AssociatedQuality)).ToList();
-            return equipment;
+            return _equipmentLibrary.Equipment.Where(x => character.HasQualityAtAll(x.AssociatedQuality)).ToList();
         }
         
         /// <summary>
@@ -445,7 +442,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         {
             var equipment= _equipmentLibrary.Equipment.Where(x => character.HasQualityAtAll(x.AssociatedQuality)).ToList();
 
-            var outS = new List<IEquipment>();
+            var spareCopies = new List<IEquipment>();
             foreach (IEquipment eq in equipment)
             {
                 var ownedQuantity = character.GetUnmodifiedQualityLevel(eq.AssociatedQuality);
@@ -457,7 +454,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                     {
                         for (int i = 0; i < diff; i++)
                         {
-                            outS.Add(eq); 
+                            spareCopies.Add(eq); 
                         } 
                     }
                 }
@@ -465,7 +462,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 {
                     for (int i = 0; i < ownedQuantity-1; i++)
                     {
-                        outS.Add(eq);    
+                        spareCopies.Add(eq);    
                     }
                     
                 }
@@ -474,13 +471,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             foreach (Slot slot in character.AvailableSlots.Where(x=>x.EquippedItem!=null))
             {
                 // Removes every entry that shares an id with a slotted item. Spare copies come
-                // back only through outS.
+                // back only through spareCopies.
                 equipment.RemoveAll(x => x.AssociatedQuality.Id == slot.EquippedItem.AssociatedQuality.Id);
             }
 
-            if (outS.Count>0)
+            if (spareCopies.Count>0)
             {
-                equipment.AddRange(outS);
+                equipment.AddRange(spareCopies);
             }
           
 

@@ -271,7 +271,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
 
                 // Marks every segment in the first row as discovered, so the chart shows the test
                 // area.
-                foreach (var chk in _characterService.CurrentCharacter.GeneratedWorld.Regions[0].Segments[0]) chk.Discovered = true;
+                foreach (var ringSegment in _characterService.CurrentCharacter.GeneratedWorld.Regions[0].Segments[0]) ringSegment.Discovered = true;
 
                 // Force tick the zone agent spawns to spawn their actors now game state is set
                 foreach (var script in Object.FindObjectsOfType<NodeZoneAgentSpawn>()) script.Tick();

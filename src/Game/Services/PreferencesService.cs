@@ -40,7 +40,6 @@ namespace Skyless.Assets.Code.Skyless.Game.Services {
             if (!PlayerPrefs.HasKey(Keys.GameVersion)) PlayerPrefs.SetString(Keys.GameVersion, "0.0.0.0.0");
             
             if (!PlayerPrefs.HasKey(Keys.FontSize)) PlayerPrefs.SetFloat(Keys.FontSize, 1);
-            if (!PlayerPrefs.HasKey(Keys.FontSize)) PlayerPrefs.SetFloat(Keys.FontSize, 1);
             if (!PlayerPrefs.HasKey(Keys.Parallax)) PlayerPrefs.SetInt(Keys.Parallax, 1);
             if (!PlayerPrefs.HasKey(Keys.LargeFont)) PlayerPrefs.SetInt(Keys.LargeFont, 0);
             if (!PlayerPrefs.HasKey(Keys.LowRezTex)) PlayerPrefs.SetInt(Keys.LowRezTex, 0);
@@ -71,7 +70,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services {
         public void VerifyGameVersion(string currentVersion, Handlers.IRuntimeInputHandler inputHandler)
         {
             // We only need to know what the game version is and if the prefs need updating
-            var gameVersion = PlayerPrefs.GetString("Version");
+            var gameVersion = PlayerPrefs.GetString(Keys.GameVersion);
             var resetInputs = RequiresInputBindingReset(gameVersion);
             var resetController = RequiresControllerBindingReset(gameVersion);
 
@@ -84,7 +83,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services {
 
             // Written after the checks, so the comparison always uses the version that was stored
             // before this run.
-            PlayerPrefs.SetString("Version", currentVersion);
+            PlayerPrefs.SetString(Keys.GameVersion, currentVersion);
         }
 
         private bool RequiresInputBindingReset(string gameVersion)

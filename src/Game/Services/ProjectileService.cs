@@ -35,11 +35,11 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                 foreach (Collider2D hitCollider in hitColliders2D)
                 {
                     Vector3 directionToTargetEnemy = (hitCollider.transform.position - projectile.position).normalized;
-                    float rotationBetween = Vector3.Dot(directionToTargetEnemy, projectile.up);
+                    float facingDot = Vector3.Dot(directionToTargetEnemy, projectile.up);
                     //  Find out if dot product of target is within arc of the projectile
-                    float cutOffAngle = 1f - (arc / 90);
+                    float cutOffDot = 1f - (arc / 90);
 
-                    if (rotationBetween > cutOffAngle)
+                    if (facingDot > cutOffDot)
                     {
                         ActorCentrePoint childObject = hitCollider.GetComponentInChildren<ActorCentrePoint>();
                         Transform validTarget = hitCollider.transform;
@@ -48,7 +48,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
                         if (childObject != null) validTarget = childObject.transform;
                         // Keyed by dot product, so two targets at exactly the same alignment
                         // overwrite each other and the later one is kept.
-                        availableTargets[rotationBetween] = validTarget;
+                        availableTargets[facingDot] = validTarget;
                     }
                 }
 
@@ -88,8 +88,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
         {
             // Determine angle between targetted enemy and where the projectile is facing
             Vector3 directionToTargetedEnemy = target.position - projectile.position;
-            float angle = Vector3.Angle(directionToTargetedEnemy, projectile.up);
-            return angle;
+            return Vector3.Angle(directionToTargetedEnemy, projectile.up);
         }
 
         public Vector3 GetMaximumArcPosition(float targetDistance, float maximumArc, Transform projectile, Transform target)
@@ -100,8 +99,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Services
             // target.
             Vector3 direction = (target.position - priorPosition) * (maximumArc / 100);
             // z is dropped, so the result always lies on the 2D plane.
-            Vector3 posToDirectlyTarget = (new Vector3((priorPosition.x + direction.x), (priorPosition.y + direction.y)));
-            return posToDirectlyTarget;
+            return new Vector3(priorPosition.x + direction.x, priorPosition.y + direction.y);
         }
     }
 }
