@@ -292,13 +292,10 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
                     Gutter = 0
                 });
 
-                // Result is the same list as output, so backer groups are appended after the fixed
-                // credits.
-                var result = output;
                 // The cast throws if the resource is missing or not a text asset, and the text
                 // read then fails on null.
-                var temp = (TextAsset)Resources.Load("Credits/Backers");
-                var data = temp.text;
+                var backersAsset = (TextAsset)Resources.Load("Credits/Backers");
+                var data = backersAsset.text;
 
                 // Splits the backer text, one name per line, into groups of at most about
                 // charsPerGroup characters, breaking only at newlines so no name is cut in two.
@@ -342,7 +339,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
 
                     // Only the first backer group carries the heading; later groups continue under
                     // it untitled.
-                    result.Add(new CreditGroup
+                    output.Add(new CreditGroup
                     {
                         Title = i == 0 ? "Special thanks to our Kickstarter backers\n\n" : string.Empty,
                         Names = group,
@@ -354,7 +351,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
                     i = lastBreak + 1;
                 }
 
-                return result;
+                return output;
             }
         }
         /// <summary>
@@ -371,8 +368,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
         /// </summary>
         public static void LoadBackersList()
         {
-            var backerJson = (TextAsset)Resources.Load("Credits/Backers");
-            _backers = backerJson.text;
+            var backersAsset = (TextAsset)Resources.Load("Credits/Backers");
+            _backers = backersAsset.text;
         }
     }
 

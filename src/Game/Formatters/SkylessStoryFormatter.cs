@@ -157,8 +157,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Formatters
         /// </summary>
         public override string GetFacetQEffectIcon(Priderel.Core.QAssoc.EventQEffect qEffect)
         {
-            var objectiveQuality = qEffect.AssociatedQuality;
-            return objectiveQuality.ParentQuality != null ? objectiveQuality.ParentQuality.Image : objectiveQuality.Image;
+            var quality = qEffect.AssociatedQuality;
+            return quality.ParentQuality != null ? quality.ParentQuality.Image : quality.Image;
         }
 
         /// <summary>

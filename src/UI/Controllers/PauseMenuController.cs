@@ -45,7 +45,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers {
         private bool _inOptionsMenu;
         private bool _quitting;
 
-        private IGamepadNavInfoPresenter _navButton;
+        private IGamepadNavInfoPresenter _gamepadNavInfo;
         private Button _resumeBtn;
         private Button _optionsBtn;
         private Button _feedbackBtn;
@@ -199,10 +199,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers {
         }
 
         private void CreateGamepadNavInfo() {
-            _navButton = _gamepadNavPresenterFactory.Create(_menuPresenter.ButtonContainer,
+            _gamepadNavInfo = _gamepadNavPresenterFactory.Create(_menuPresenter.ButtonContainer,
                 string.Empty);
             
-            _navButton.Init(true,
+            _gamepadNavInfo.Init(true,
                 false,
                 false,
                 true, 
@@ -213,7 +213,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers {
             
             // This sets the initial visibility. The two subscriptions below keep it in sync with
             // later gamepad changes.
-            _navButton.Trans.gameObject.SetActive(_gameState.GamepadActive.Value);
+            _gamepadNavInfo.Trans.gameObject.SetActive(_gameState.GamepadActive.Value);
             
             _disposables.Add(_gameState.GamepadActive.Where(x => x).Subscribe(y => {
                 SetGamepadNavActivity();
@@ -227,7 +227,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers {
         private void SetGamepadNavActivity() {
             // A gamepad change while the menu is closed must not touch the presenter.
             if (_gameState.InPauseMenu.Value) {
-                _navButton.Trans.gameObject.SetActive(_gameState.GamepadActive.Value);
+                _gamepadNavInfo.Trans.gameObject.SetActive(_gameState.GamepadActive.Value);
             }
         }
         
@@ -246,11 +246,11 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers {
             _runtimeInputHandler.SetFirstSelected(button.Trans.gameObject);
             _runtimeInputHandler.SetBackAction(PauseCalled);
 
-            var button_navigation = button.Button.navigation;
+            var navigation = button.Button.navigation;
             // Explicit mode means only links set by MapVerticalNavigation apply. Unity's automatic
             // navigation is off.
-            button_navigation.mode = Navigation.Mode.Explicit;
-            button.Button.navigation = button_navigation;
+            navigation.mode = Navigation.Mode.Explicit;
+            button.Button.navigation = navigation;
             
             _resumeBtn = button.Button;
         }

@@ -37,7 +37,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         private ITutorialPopupPresenter _presenter;
         private ITutorialToggleField _toggle;
         private bool _isFocused;
-        private List<IDisposable> _disposable = new List<IDisposable>();
+        private List<IDisposable> _disposables = new List<IDisposable>();
         /// <summary>
         /// Selection to restore when gamepad focus leaves the popup; it stays null until the first
         /// focus.
@@ -76,24 +76,24 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                 // set up once per presenter lifetime.
                 _presenter = _tutorialPopupPresenterFactory.Create( Director.TutorialPopup);
                 _presenter.Init();
-                IMenuButtonPresenter bPres = _buttonFactory.Create(_presenter.Footer);
-                bPres.WhenClickButton.Subscribe(x => {DisablePopup();});
-                bPres.ButtonText = "Disable\nAdvice";
-                IMenuButtonPresenter bPres2 = _buttonFactory.Create(_presenter.Footer);
-                bPres2.WhenClickButton.Subscribe(x => {ClosePopup();});
-                bPres2.ButtonText = "Hide\nAdvice";
+                IMenuButtonPresenter disableAdviceButton = _buttonFactory.Create(_presenter.Footer);
+                disableAdviceButton.WhenClickButton.Subscribe(x => {DisablePopup();});
+                disableAdviceButton.ButtonText = "Disable\nAdvice";
+                IMenuButtonPresenter hideAdviceButton = _buttonFactory.Create(_presenter.Footer);
+                hideAdviceButton.WhenClickButton.Subscribe(x => {ClosePopup();});
+                hideAdviceButton.ButtonText = "Hide\nAdvice";
                 
-                _disposable.Add(_playerInput.WhenKeyDown.Where(x => x.Option == ControlOption.Scout).Subscribe(y =>
+                _disposables.Add(_playerInput.WhenKeyDown.Where(x => x.Option == ControlOption.Scout).Subscribe(y =>
                 {
                     DisableButton();
                 }));
-                _disposable.Add(_playerInput.WhenKeyDown.Where(x => x.Option == ControlOption.ToggleTipBox).Subscribe(y =>
+                _disposables.Add(_playerInput.WhenKeyDown.Where(x => x.Option == ControlOption.ToggleTipBox).Subscribe(y =>
                 {
                     FocusToggle();
                 }));
                 // On switching input device the footer buttons and gamepad hint roots are swapped;
                 // the current value is applied at once because the binding fires only on change.
-                _disposable.AddRange(_gameState.GamepadActive.BindTriggersReturnDisposables(() => GamepadUpdate(true),() =>GamepadUpdate(false)));
+                _disposables.AddRange(_gameState.GamepadActive.BindTriggersReturnDisposables(() => GamepadUpdate(true),() =>GamepadUpdate(false)));
                 GamepadUpdate(_gameState.GamepadActive.Value);
             }
             else
@@ -203,10 +203,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         /// True means tutorials are disabled; the value is stored on the character and then
         /// broadcast.
         /// </summary>
-        public void ToggleTutorials(bool toggle)
+        public void ToggleTutorials(bool disabled)
         {
-            _characterService.CurrentCharacter.TutorialState.TutorialsDisabled = toggle;
-            _characterObservable.TutorialsEnabledChange(toggle);
+            _characterService.CurrentCharacter.TutorialState.TutorialsDisabled = disabled;
+            _characterObservable.TutorialsEnabledChange(disabled);
         }
 
         /// <summary>
@@ -216,7 +216,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
         public void DisablePopup()
         {
             ToggleTutorials(true);
-            foreach (var disposable in _disposable)
+            foreach (var disposable in _disposables)
             {
                 disposable.Dispose();
             }

@@ -165,10 +165,10 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
             });
             UnityUserReporting.CurrentClient.TakeScreenshot(512, 512, (UserReportScreenshot screenshot) =>
             {
-                var screenshotFormatted = Convert.FromBase64String(screenshot.DataBase64);
+                var screenshotBytes = Convert.FromBase64String(screenshot.DataBase64);
                 // A 1x1 placeholder; LoadImage resizes it to the decoded image.
                 Texture2D screenshotAsTexture = new Texture2D(1, 1);
-                screenshotAsTexture.LoadImage(screenshotFormatted);
+                screenshotAsTexture.LoadImage(screenshotBytes);
                 _presenter.Show(screenshotAsTexture, CloseUserReport);
                 // Report creation begins only after the preview is shown, so the data it gathers
                 // follows the screenshots.
@@ -316,17 +316,17 @@ namespace Skyless.Assets.Code.Skyless.UI.Controllers
                     {
                         lineageFolder = lineageFolder.Remove(0, 1);
                     }
-                    string saveFileNameAutosave = _characterRepository.GetSaveFileName(true, lineageFolder, false);
-                    string saveFileNameManual = _characterRepository.GetSaveFileName(true, lineageFolder, true);
-                    string saveFileNameSettlement = _characterRepository.GetSaveFileName(false, lineageFolder, false);
-                    string saveFileNameManualSettlement = _characterRepository.GetSaveFileName(false, lineageFolder, true);
-                    string saveFileNameSnippet = _characterRepository.GetSnippetFileName(lineageFolder, false);
-                    string saveFileNameManualSnippet = _characterRepository.GetSnippetFileName(lineageFolder, true);
-                    // Each pair is passed as display name and path, so each attachment is named
-                    // after its manual-save path and read from that file.
-                    AddReportAttachment(saveFileNameAutosave, saveFileNameManual, "application/json");
-                    AddReportAttachment(saveFileNameSettlement, saveFileNameManualSettlement, "application/json");
-                    AddReportAttachment(saveFileNameSnippet, saveFileNameManualSnippet, "application/json");
+                    string spaceSaveName = _characterRepository.GetSaveFileName(true, lineageFolder, false);
+                    string spaceSavePath = _characterRepository.GetSaveFileName(true, lineageFolder, true);
+                    string settlementSaveName = _characterRepository.GetSaveFileName(false, lineageFolder, false);
+                    string settlementSavePath = _characterRepository.GetSaveFileName(false, lineageFolder, true);
+                    string snippetName = _characterRepository.GetSnippetFileName(lineageFolder, false);
+                    string snippetPath = _characterRepository.GetSnippetFileName(lineageFolder, true);
+                    // Each pair is passed as file name and full path, so each attachment is named
+                    // after its file and read from that path.
+                    AddReportAttachment(spaceSaveName, spaceSavePath, "application/json");
+                    AddReportAttachment(settlementSaveName, settlementSavePath, "application/json");
+                    AddReportAttachment(snippetName, snippetPath, "application/json");
                 }
 
                 string currentSaveData = _characterRepository.GenerateRawSaveData(_characterService.CurrentCharacter);

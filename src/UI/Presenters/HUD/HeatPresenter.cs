@@ -291,7 +291,7 @@ namespace Skyless.Assets.Code.Skyless.UI.Presenters.HUD
             // Eases the shown heat toward the real heat each frame. With HeatFollowSpeed 10 at 60
             // fps, t is about 0.167, so a gap of 30 closes by about 5 in one frame. If t goes past
             // 1 it is clamped, so the shown heat snaps to the real heat.
-            _visibleHeat = Mathf.Lerp((float)_visibleHeat, _actualHeat, Time.deltaTime * HeatFollowSpeed);
+            _visibleHeat = Mathf.Lerp(_visibleHeat, _actualHeat, Time.deltaTime * HeatFollowSpeed);
             UpdateHeat();
             UpdateHeatBarFillAmounts();
         }
