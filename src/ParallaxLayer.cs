@@ -63,19 +63,19 @@ public class ParallaxLayer : MonoBehaviour
 
         // With Depth 0.1 the layer is scaled to 0.9 and each child by 1/0.9 (about 1.11), so
         // children look unchanged. Depth 1 would make this zero and the child factor infinite.
-        float ParallaxDepth = 1 - Depth;
+        float parallaxScale = 1 - Depth;
 
         float oldScale = transform.localScale.x;
         // If inactive set parallax-depth to be 1
         // If active set it to the parallax value
         if(!active)
-            transform.transform.localScale = Vector3.one;
+            transform.localScale = Vector3.one;
         else
-            transform.transform.localScale = new Vector3(ParallaxDepth, ParallaxDepth, ParallaxDepth);
+            transform.localScale = new Vector3(parallaxScale, parallaxScale, parallaxScale);
 
         // scale children the opposite way so they're the same size, relative to the layer's
         // previous scale so a repeated or undone setup does not compound it
-        float childScale = oldScale / ParallaxDepth;
+        float childScale = oldScale / parallaxScale;
         if(!active)
             childScale = oldScale;
 
@@ -88,11 +88,11 @@ public class ParallaxLayer : MonoBehaviour
         hasSetup = true;
     }
 
-    public static void SetActive(bool a)
+    public static void SetActive(bool active)
     {
         ParallaxLayer[] layers = FindObjectsOfType<ParallaxLayer>();
         foreach (ParallaxLayer parallax in layers)
-            parallax.Setup(a);
+            parallax.Setup(active);
     }
 
     public static bool GetActive()

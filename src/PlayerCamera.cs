@@ -125,10 +125,9 @@ public class PlayerCamera : MonoBehaviour
                 targetzoom += _configuration.MinZoom * _configuration.FullSteamPunchoutIncrease;
             }
 
-            float timedelta = Time.deltaTime;
             // Exponential approach: with ZoomSpeed 1 at 60 fps each frame closes about 1/60 of the
             // remaining gap, so the zoom eases in and never quite reaches the target.
-            _zoom = Mathf.Lerp(_zoom, targetzoom, ZoomSpeed * timedelta);
+            _zoom = Mathf.Lerp(_zoom, targetzoom, ZoomSpeed * Time.deltaTime);
 
             // Skybox and particles grow by the same ratio as the view, e.g. zoom 15 over MinZoom
             // 10 scales them by 1.5 so they keep filling the screen.

@@ -53,9 +53,9 @@ namespace Skyless.Assets.Code.Skyless.Art.Managers
 
         private void OnDisable()
         {
-            for (int i = _disposables.Count, j = 0; j < i; j++)
+            for (int i = 0, count = _disposables.Count; i < count; i++)
             {
-                _disposables[j].Dispose();
+                _disposables[i].Dispose();
             }
             _disposables.Clear();
         }

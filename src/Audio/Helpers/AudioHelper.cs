@@ -33,9 +33,7 @@ namespace Skyless.Assets.Code.Skyless.Audio.Helpers
         /// </summary>
         public static float DecibelToLinear(float dB)
         {
-            float linear = Mathf.Pow(AudioHelper.POWERNUMBER, dB / AudioHelper.SMOOTHSTEP);
-
-            return linear;
+            return Mathf.Pow(AudioHelper.POWERNUMBER, dB / AudioHelper.SMOOTHSTEP);
         }
 
         public static void CloneAudioSource(AudioSource source, AudioSource destination)

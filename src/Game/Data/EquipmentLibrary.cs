@@ -37,8 +37,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
                 {
                     foreach (var e in this.Equipment)
                     {
-                        var associatedQuality = _qualityRepository.Get(e.QualityId);
-                        e.AssociatedQuality = associatedQuality;
+                        e.AssociatedQuality = _qualityRepository.Get(e.QualityId);
                         var eq = (IEquipment)e;
                         // These requirement objects are rebuilt on each read of QualitiesRequired,
                         // so resolving them here is not kept on the equipment.

@@ -29,13 +29,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
         /// Min and max are worked out from the given possessor on each call, so the result can
         /// differ from one possessor to another.
         /// </summary>
-        public BaseQRequirement AsQRequirement(IPossessesQualities ihq)
+        public BaseQRequirement AsQRequirement(IPossessesQualities possessor)
         {
             return new BaseQRequirement
             {
                 AssociatedQuality = new Quality { Id = QualityId },
-                MinLevel = ihq.TryGetExpressionResultForQualityPossessor(MinLevel),
-                MaxLevel = ihq.TryGetExpressionResultForQualityPossessor(MaxLevel),
+                MinLevel = possessor.TryGetExpressionResultForQualityPossessor(MinLevel),
+                MaxLevel = possessor.TryGetExpressionResultForQualityPossessor(MaxLevel),
             };
         }
 
@@ -103,20 +103,20 @@ namespace Skyless.Assets.Code.Skyless.Game.Data
         /// <summary>
         /// Change a normalised int or null range to a Denormalised int where -1 = null and abs(x) == x.
         /// </summary>
-        public static int Denormalise(int? theInt)
+        public static int Denormalise(int? value)
         {
             // Example: null gives -1, 5 gives 5, -5 gives 5.
-            return !theInt.HasValue ? -1 : Math.Abs(theInt.Value);
+            return !value.HasValue ? -1 : Math.Abs(value.Value);
         }
 
         /// <summary>
         /// Change a denormalised int back into an int? with null == -1 and int? > 0.
         /// </summary>
-        public static int? Normalise(int theInt)
+        public static int? Normalise(int value)
         {
             // Example: -1 gives null, 3 gives 3, -3 gives 3, so an edited -1 always means no
             // bound.
-            return theInt == -1 ? null : (int?)Math.Abs(theInt);
+            return value == -1 ? null : (int?)Math.Abs(value);
         }
 
         ValueDropdownList<int> ValuesFunction()

@@ -28,13 +28,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Handlers
             _onEnter = onEnter;
         }
 
-        public virtual void OnTriggerEnter2D(Collider2D colin)
+        public virtual void OnTriggerEnter2D(Collider2D other)
         {
             if (_displayed)
                 return;
 
             // Other colliders are ignored and do not use up the one-time trigger.
-            if (colin.HasTag(TagName.Player))
+            if (other.HasTag(TagName.Player))
             {
                 // Init must have run first or _onEnter is null here.
                 _onEnter();

@@ -34,13 +34,13 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
 	{
 		#region IEqualityComparer<SegmentPosition> Members
 
-		public bool Equals(SegmentPosition b1, SegmentPosition b2)
+		public bool Equals(SegmentPosition x, SegmentPosition y)
 		{
-			if (b2 == null && b1 == null)
+			if (y == null && x == null)
 				return true;
-			else if (b1 == null | b2 == null)
+			else if (x == null | y == null)
 				return false;
-			else if ((b1.Ring == b2.Ring) && (b1.Index == b2.Index))
+			else if ((x.Ring == y.Ring) && (x.Index == y.Index))
 				return true;
 			else
 				return false;
@@ -50,9 +50,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation
 		/// XOR gives ring 1 index 2 and ring 2 index 1 the same hash; equality still separates
 		/// them.
 		/// </summary>
-		public int GetHashCode(SegmentPosition bx)
+		public int GetHashCode(SegmentPosition position)
 		{
-			return (bx.Ring ^ bx.Index).GetHashCode();
+			return (position.Ring ^ position.Index).GetHashCode();
 		}
 
 		#endregion

@@ -28,12 +28,12 @@ namespace Skyless.Assets.Code.Skyless.UI.Tooltips
             IUIDirector uiDirector, 
             InteractionPromptFactory interactionFactory,
             IGameState gameState, 
-            IPresenterFactory<IStatusWithWords> StatusFactory)
+            IPresenterFactory<IStatusWithWords> statusFactory)
         {
             _uiDirector = uiDirector;
             _interactionFactory = interactionFactory;
             _gameState = gameState;
-            _statusFactory = StatusFactory;
+            _statusFactory = statusFactory;
             Init();
         }
 
@@ -87,9 +87,9 @@ namespace Skyless.Assets.Code.Skyless.UI.Tooltips
         /// </summary>
         public void Show(string content, List<PossessionPresentation> possessionPresentations)
         {
-            foreach (var stsWithWords  in _qualityPresentors)
+            foreach (var presenter in _qualityPresentors)
             {
-                stsWithWords.Destroy();
+                presenter.Destroy();
             }
             _qualityPresentors.Clear();
             foreach (var possession in possessionPresentations)

@@ -46,9 +46,9 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers
 
 		public static RegionData FindNearestRegion(this Vector3 pos, IEnumerable<RegionData> regions)
 		{
-			var neighbours = regions.OrderBy(x => Vector2.Distance(pos, x.Position));
+			var byDistance = regions.OrderBy(x => Vector2.Distance(pos, x.Position));
 			// Returns null for an empty sequence.
-			return neighbours.FirstOrDefault();
+			return byDistance.FirstOrDefault();
 		}
 
 		public static SegmentPosition GetOccupiedSegment(this Vector3 pos, RegionData region)
@@ -93,8 +93,8 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers
 			// the distance.
 			for (int i = GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings.Length - 1; i >= 0; i--)
 			{
-				var distance = GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[i].Radius;
-				if (distance > dist)
+				var ringRadius = GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[i].Radius;
+				if (ringRadius > dist)
 				{
 					ring = i;
 				}
@@ -129,9 +129,7 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers
 				index = 0;
 			}
 
-			var position = new SegmentPosition(ring, index);
-
-			return position;
+			return new SegmentPosition(ring, index);
 		}
 
 		private static RingPosition GetRing(Vector3 pos, RegionData region)
@@ -141,17 +139,15 @@ namespace Skyless.Assets.Code.Skyless.Game.Procedural_Generation.Helpers
 
 			for (int i = GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings.Length - 1; i >= 0; i--)
 			{
-				var distance = GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[i].Radius;
-				if (distance > dist)
+				var ringRadius = GeographyConstants.GetRegionDimentions(region.WorldRegion).Rings[i].Radius;
+				if (ringRadius > dist)
 				{
 					ring = i;
 				}
 			}
 
 			// Assumes RingPosition values match ring indices, with Inner as 0.
-			var ringPosition = (RingPosition) ring;
-
-			return ringPosition;
+			return (RingPosition) ring;
 		}
 
 		/// <summary>
